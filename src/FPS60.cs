@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FPS60 : MonoBehaviour
+{
+    void Awake()
+    {
+        // Only mobile platforms get the frame-rate cap.
+        if (Application.isMobilePlatform)
+        {
+            Application.targetFrameRate = 300;
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves and turns by fixed steps per frame, 2 degrees and 2 units, so the speed depends on frame
+/// rate.
+/// </summary>
+public class TestPlayerMove : MonoBehaviour
+{
+    Transform myTransform;
+    Vector3 myPos;
+
+    Rigidbody rb;
+    // Start is called before the first frame update
+    void Start()
+    {
+        myTransform = this.transform;
+        myPos = new Vector3(0, 180, 0);
+        rb = this.GetComponent<Rigidbody>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        //ì]âÒ
+        if (Input.GetKey(KeyCode.LeftArrow)) { myPos.y -= 2; }
+        if (Input.GetKey(KeyCode.RightArrow)) { myPos.y += 2; }
+        
+
+        // Negating the yaw past plus or minus 180 degrees jumps it to the other side; at 182 it
+        // becomes -182, which points 4 degrees away from before.
+        if(myPos.y < -180 || myPos.y > 180) { myPos.y *= -1; }
+        
+        this.transform.rotation = Quaternion.Euler(myPos);
+
+        //ÉvÉåÉCÉÑÅ[à⁄ìÆ
+        if (Input.GetKey(KeyCode.W)) { myTransform.position += this.transform.forward * 2; }
+        if (Input.GetKey(KeyCode.S)) { myTransform.position += -this.transform.forward * 2; }
+        if (Input.GetKey(KeyCode.D)) { myTransform.position += this.transform.right * 2; }
+        if (Input.GetKey(KeyCode.A)) { myTransform.position += -this.transform.right * 2; }
+        if (Input.GetKey(KeyCode.UpArrow)) { myTransform.position += this.transform.up * 2; }
+        if (Input.GetKey(KeyCode.DownArrow)) { myTransform.position += -this.transform.up * 2; }
+
+        if (Input.GetKey(KeyCode.Space))
+        {
+            // Force mode only acts for this frame, so the lift builds only while Space is held.
+            rb.AddForce(new Vector3(0, 1000, 0), ForceMode.Force);
+        }
+    }
+}

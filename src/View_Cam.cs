@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class View_Cam : MonoBehaviour
+{
+    public GameObject player;
+    // Update is called once per frame
+    void Update()
+    {
+       float my = Input.GetAxis("Mouse Y");
+       if (Mathf.Abs(my) > 0.001f)
+       {
+           // Pitches around the world X axis through the player by the raw mouse delta, with no
+           // limit.
+           transform.RotateAround(player.transform.position, Vector3.right, -1 * my);
+       }  
+    }
+}
