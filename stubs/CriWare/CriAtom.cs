@@ -1,6 +1,6 @@
 // Stand-in for the CRIWARE ADX audio middleware (CriWare, CriWare.Assets). No sound leaves the
 // machine: a player keeps its status, cue and volume where a caller can read them, and each start
-// is written to Engine.Log. Written from the scripts' calls only.
+// is written to Engine.Log (not echoed to the console). Written from the scripts' calls only.
 using UnityEngine;
 
 namespace CriWare
@@ -33,7 +33,7 @@ namespace CriWare
         public void Start()
         {
             PlayerStatus = Status.Playing;
-            Debug.Log($"CRI start: {Acb?.Name} cue {CueId} volume {Volume.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+            Engine.Log.Add($"CRI start: {Acb?.Name} cue {CueId} volume {Volume.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
         }
 
         public void Stop() => PlayerStatus = Status.Stop;
