@@ -160,7 +160,7 @@ namespace UnityEngine
         }
 
         /// <summary>OnTriggerEnter(other) on the scripts of the collider's object, and of its
-        /// Rigidbody's object when that is another one.</summary>
+        /// Rigidbody's object when that is another one; disabled scripts get it too, as in Unity.</summary>
         static void Notify(Collider self, Collider other)
         {
             if (self.destroyed || other.destroyed) return;
@@ -169,7 +169,7 @@ namespace UnityEngine
             if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
             foreach (GameObject g in targets)
                 foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>())
-                    if (m.enabled && m.awoken) Engine.Send(m, "OnTriggerEnter", other);
+                    if (m.awoken) Engine.Send(m, "OnTriggerEnter", other);
         }
 
         /// <summary>The nearest collider box the ray enters within maxDistance.</summary>
