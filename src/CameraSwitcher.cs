@@ -33,6 +33,13 @@ public class CameraSwitcher : MonoBehaviour
 
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.V))
+        {
+            isCockpit = !isCockpit;
+            mainCamera.SetActive(!isCockpit);
+            cockpitCamera.SetActive(isCockpit);
+        }
+        lookInput = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
         if (isCockpit && cockpitViewTarget != null)
         {
             if (lookInput != Vector2.zero)
