@@ -50,10 +50,8 @@ public class UIApear : MonoBehaviour
 
         //scaleを角スケールを格納し親オブジェクトの大きさを変更
         scale = Test.transform.localScale;
-        // tx and ty are never assigned, so they are 0 here; scale is only read locally, and
-        // normalX and normalY become 1/0.
-        scale.x = tx;
-        scale.y = ty;
+        tx = scale.x;
+        ty = scale.y;
         //1/定数は逆数
         normalX = 1 / tx;
         normalY = 1 / ty;
