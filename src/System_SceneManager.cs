@@ -53,6 +53,7 @@ public class System_SceneManager : MonoBehaviour
    private GameObject lastSelectedGameObject;
 
 
+  [SerializeField]
   private CriAtomCueReference cueReference;
 
     private CriAtomExPlayer atomExPlayer;
