@@ -182,6 +182,7 @@ public class Boss_Attack : MonoBehaviour
                 if (rnd == 2)
                 {
                     anim.SetBool("is_Beam", true);
+                    beam.SetActive(true);
                     base.Invoke("Beam", 4.1f / coolTime);
                     isAttack = false;
                     lapseTime = 0;
@@ -233,8 +234,9 @@ public class Boss_Attack : MonoBehaviour
     {
         anim.SetBool("is_Beam", false);
 
-        // Only clears the flag; nothing in this class activates the beam object.
+        // Clears the flag and switches off the beam object that the beam branch switched on.
         beam.GetComponent<Boss_Beam>().beam = false;
+        beam.SetActive(false);
 
         isAttack = true;
     }

@@ -169,7 +169,7 @@ namespace UnityEngine
             if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
             foreach (GameObject g in targets)
                 foreach (MonoBehaviour m in g.GetComponents<MonoBehaviour>())
-                    if (m.enabled && m.awoken) Engine.Send(m, "OnTriggerEnter", other);
+                    if (m.awoken) Engine.Send(m, "OnTriggerEnter", other); // disabled ones too, as in Unity
         }
 
         /// <summary>The nearest collider box the ray enters within maxDistance.</summary>
