@@ -314,11 +314,11 @@ public class BossTests : SceneTest
         s.Stage.step1 = true;
         Engine.Step();
         Near(4.1f, a.AttackTime, 0.001f);
-        Near(1.2f, s.Anim.GetFloat("AttackSpeed"), 0.001f);
+        Near(1.2f, Get<System.Collections.Generic.Dictionary<string, float>>(s.Anim, "floats")["AttackSpeed"], 0.001f);
         s.Stage.step2 = true;
         Engine.Step();
         Near(3.5f, a.AttackTime, 0.001f);
-        Near(1.4f, s.Anim.GetFloat("AttackSpeed"), 0.001f);
+        Near(1.4f, Get<System.Collections.Generic.Dictionary<string, float>>(s.Anim, "floats")["AttackSpeed"], 0.001f);
         s.Player.transform.position = new Vector3(0, 10, 30);
         Near(3.5f, Until(() => s.Anim.GetBool("is_Slam")), 0.05f);
         Near(4.5f / 1.4f, Until(() => !s.Anim.GetBool("is_Slam")), 0.05f);

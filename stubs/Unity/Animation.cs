@@ -21,7 +21,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
 
         public void Play(string stateName)
         {
