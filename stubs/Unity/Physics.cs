@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1 }
 
     public class Rigidbody : Component
     {
@@ -26,7 +26,6 @@ namespace UnityEngine
                 case ForceMode.Force: pendingAcceleration += force / mass; break;
                 case ForceMode.Acceleration: pendingAcceleration += force; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
             }
         }
 
@@ -112,8 +111,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -182,7 +179,7 @@ namespace UnityEngine
                 c.Bounds(out Vector3 mn, out Vector3 mx);
                 if (!Enters(ray, mn, mx, out float d) || d > maxDistance || d >= best) continue;
                 best = d;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                hitInfo = new RaycastHit { collider = c };
             }
             return hitInfo.collider != null;
         }
