@@ -76,13 +76,6 @@ namespace UnityEngine
             Engine.ActiveChanged(Hierarchy(), before);
         }
 
-        internal void ParentChanged()
-        {
-            // a new parent can change what is active in this hierarchy
-            var wasActive = Hierarchy().Where(g => g.activeInHierarchy).ToList();
-            Engine.ActiveChanged(Hierarchy(), wasActive, checkOnly: true);
-        }
-
         /// <summary>This object and all its descendants, parents first.</summary>
         internal IEnumerable<GameObject> Hierarchy()
         {

@@ -59,7 +59,6 @@ namespace UnityEngine
                 rotation = r;
                 Vector3 ps = value == null ? Vector3.one : value.lossyScale;
                 localScl = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
-                gameObject.ParentChanged();
             }
         }
 
