@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Homing bullet that Homing_Enemy adds to its shots: while the target exists it turns to the
-/// target and moves toward it at 30 per second, the speed of the game's other bullets.
+/// target and sets the Rigidbody's velocity toward it at 30 per second, the speed of the game's
+/// other bullets.
 /// </summary>
 public class Bullet : MonoBehaviour
 {
@@ -13,6 +14,6 @@ public class Bullet : MonoBehaviour
         if (Target == null) return;
 
         transform.LookAt(Target.position);
-        transform.position += transform.forward * 30f * Time.deltaTime;
+        GetComponent<Rigidbody>().velocity = transform.forward * 30f;
     }
 }

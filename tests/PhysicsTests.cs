@@ -188,6 +188,7 @@ public class PhysicsTests : SceneTest
     {
         var near = Enemy(new Vector3(0, 0, 20));
         var side = Enemy(new Vector3(15, 0, 20));
+        var far = Enemy(new Vector3(-40, 0, 196));
         var aim = Obj("Aim");
         var homing = Obj("Player").AddComponent<Homing_Enemy>();
         homing.AimPoint = aim;
@@ -206,12 +207,15 @@ public class PhysicsTests : SceneTest
         aim.transform.LookAt(side.transform.position);
         Press(KeyCode.H);
         Assert.Equal("Lock", side.tag);
+        homing.HomingRange = 250;
+        aim.transform.LookAt(far.transform.position);
+        Press(KeyCode.H);
         Input.SetMouseButton(0, true);
         Engine.Step();
         Input.SetMouseButton(0, false);
         var shots = Bullets();
-        Assert.Equal(new[] { near.transform, side.transform }, shots.Select(s => s.GetComponent<Bullet>().Target));
-        Engine.Run(1f);
+        Assert.Equal(new[] { near.transform, side.transform, far.transform }, shots.Select(s => s.GetComponent<Bullet>().Target));
+        Engine.Run(7f);
         Assert.All(shots, s => Near(s.GetComponent<Bullet>().Target.position, s.transform.position, 1f));
 
         Press(KeyCode.R);

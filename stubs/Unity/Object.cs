@@ -193,8 +193,6 @@ namespace UnityEngine
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            if (!position.HasValue && !rotation.HasValue && root.transform.parentTf != null)
-                copy.transform.parent = root.transform.parentTf;
             foreach (GameObject o in copy.Hierarchy().ToList())
                 if (o.activeInHierarchy)
                     foreach (Component c in o.components.ToList()) Engine.Wake(c);
