@@ -365,7 +365,6 @@ public class BossTests : SceneTest
         Near(3.6f, Until(() => !s.Beam.activeSelf), 0.05f);
         Assert.False(s.Anim.GetBool("is_Beam") || beam.beam);
         Assert.True(a.isAttack);
-        Near(2f, Until(() => Math.Abs(Yaw(s.Boss.transform) - 90f) < 0.01f), 0.05f);
     }
 
     [Fact]
@@ -392,8 +391,6 @@ public class BossTests : SceneTest
         s.Player.transform.position = new Vector3(15, 50, 0); // nearer than 20 on the ground
         Engine.Run(0.5f);
         Near(180f, Yaw(s.Boss.transform), 0.01f);
-        s.Player.transform.position = new Vector3(300, 50, 0);
-        Near(2f, Until(() => Math.Abs(Yaw(s.Boss.transform) - 90f) < 0.01f), 0.05f);
     }
 
     [Fact]

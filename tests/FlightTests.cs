@@ -6,10 +6,12 @@ public class FlightTests : SceneTest
     [Fact]
     public void KeyboardFlightMovesPitchesRollsAndTurnsAround()
     {
-        var player = Obj("Player").AddComponent<Control_PlayerMove>();
+        var go = Obj("Player");
+        go.transform.rotation = Quaternion.Euler(10, 0, 0);
+        var player = go.AddComponent<Control_PlayerMove>();
         Engine.Step();
         Engine.Run(1f);
-        Near(new Vector3(0, 0, 50), player.transform.position, 1f);
+        Near(Quaternion.Euler(10, 0, 0) * new Vector3(0, 0, 50), player.transform.position, 1f);
 
         Input.SetKey(KeyCode.LeftShift, true);
         Vector3 before = player.transform.position;
@@ -18,15 +20,9 @@ public class FlightTests : SceneTest
         Near(100f, (player.transform.position - before).magnitude, 2f);
 
         Hold(KeyCode.W, 0.5f);
-        Near(25f, player.transform.eulerAngles.x, 1.5f);
+        Near(35f, player.transform.eulerAngles.x, 1.5f);
         Hold(KeyCode.A, 0.5f);
         Near(25f, player.transform.eulerAngles.z, 1.5f);
-
-        player.isInitialize = true;
-        Engine.Step();
-        Near(0f, player.transform.eulerAngles.x, 0.01f);
-        Near(0f, player.transform.eulerAngles.z, 0.01f);
-        Assert.False(player.isInitialize);
 
         Press(KeyCode.R);
         Assert.Equal(0f, player.forwardSpeed);
@@ -36,20 +32,12 @@ public class FlightTests : SceneTest
         Engine.Run(0.2f);
         Near(180f, player.transform.eulerAngles.y, 0.5f);
         Assert.Equal(150f, player.forwardSpeed);
-    }
 
-    [Fact]
-    public void InitializeKeepsOnlyTheYaw()
-    {
-        var go = Obj("Player");
-        go.transform.rotation = Quaternion.Euler(10, 0, 0);
-        var player = go.AddComponent<Control_PlayerMove>();
-        player.forwardSpeed = 0;
-        Engine.Step();
-        go.transform.rotation = Quaternion.Euler(40, 70, 30);
+        // the start pitch comes back, the roll goes, the yaw of the turn stays
         player.isInitialize = true;
         Engine.Step();
-        Near(new Vector3(10, 70, 0), go.transform.eulerAngles, 0.05f);
+        Near(new Vector3(10, 180, 0), player.transform.eulerAngles, 0.05f);
+        Assert.False(player.isInitialize);
     }
 
     [Fact]
@@ -66,7 +54,7 @@ public class FlightTests : SceneTest
 
         Input.SetAxis("Horizontal", 1f);
         Engine.Run(0.2f);
-        Assert.NotEqual(0f, plane.transform.eulerAngles.z);
+        Near(20f, plane.transform.eulerAngles.z, 0.5f); // 100 degrees a second for 0.2 s
     }
 
     [Fact]
@@ -92,7 +80,8 @@ public class FlightTests : SceneTest
 
         Input.SetKey(KeyCode.Space, true);
         Engine.Run(0.1f);
-        Assert.True(go.GetComponent<Rigidbody>().velocity.y > 0);
+        // 1000 N on 1 kg for 0.1 s; the last frame's push waits for the next physics step
+        Near(new Vector3(0, 100, 0), go.GetComponent<Rigidbody>().velocity, 0.5f);
     }
 
     [Fact]

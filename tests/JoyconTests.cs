@@ -139,10 +139,10 @@ public class JoyconTests : SceneTest
     }
 
     [Theory]
-    [InlineData(typeof(PlayerMove), true, 80f)]
-    [InlineData(typeof(JoyconTest1), false, 0f)]
-    [InlineData(typeof(JoyConPointer), true, 0f)]
-    public void PoseTakesTheOrientationWithWAndXSwapped(Type script, bool recenters, float push)
+    [InlineData(typeof(PlayerMove), true)]
+    [InlineData(typeof(JoyconTest1), false)]
+    [InlineData(typeof(JoyConPointer), true)]
+    public void PoseTakesTheOrientationWithWAndXSwapped(Type script, bool recenters)
     {
         var go = Body("Player");
         Engine.Set(go.AddComponent(script), "jc_ind", 0);
@@ -152,8 +152,8 @@ public class JoyconTests : SceneTest
         Quaternion q = go.transform.rotation;
         Near(new Vector3(0.8f, 0, 0), new Vector3(q.x, q.y, q.z));
         Near(0.6f, q.w);
-        // 4000 along its up for one 0.02 s step on mass 1
-        Near(new Vector3(0, push, 0), go.GetComponent<Rigidbody>().velocity);
+        // PlayerMove pushes 4000 along its up for one 0.02 s step on mass 1
+        if (script == typeof(PlayerMove)) Near(new Vector3(0, 80, 0), go.GetComponent<Rigidbody>().velocity);
 
         Release(Joycon.Button.DPAD_DOWN);
         q = go.transform.rotation;

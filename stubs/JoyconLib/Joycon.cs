@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class Joycon
 {
-    public enum Button { DPAD_DOWN, DPAD_RIGHT, DPAD_LEFT, DPAD_UP, SL, SR, MINUS, HOME, PLUS, CAPTURE, STICK, SHOULDER_1, SHOULDER_2 }
+    public enum Button { DPAD_DOWN, DPAD_RIGHT, DPAD_LEFT, SL, SR, SHOULDER_2 }
 
     /// <summary>Host side: the controller's readings.</summary>
     public float[] stick = { 0f, 0f };

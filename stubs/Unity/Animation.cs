@@ -57,6 +57,6 @@ namespace UnityEngine
     {
         [NonSerialized] Material own;
         /// <summary>A Material of this renderer's own.</summary>
-        public Material material { get => own ??= new Material(); set => own = value; }
+        public Material material => own ??= new Material();
     }
 }

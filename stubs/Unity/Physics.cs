@@ -17,7 +17,7 @@ namespace UnityEngine
         [NonSerialized] internal Vector3 pendingAcceleration;
         [NonSerialized] internal Vector3? movePosition;
 
-        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Vector3 position => transform.position;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -99,8 +99,8 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;

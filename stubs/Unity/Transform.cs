@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -34,11 +34,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTf == null ? localScl : Vector3.Scale(parentTf.lossyScale, localScl);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
@@ -79,18 +75,13 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(xAngle, yAngle, zAngle, Space.Self);
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) =>
             Turn(Quaternion.Euler(xAngle, yAngle, zAngle), relativeTo);
         public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
         public void Rotate(Vector3 axis, float angle, Space relativeTo) =>
             Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
 
-        void Turn(Quaternion q, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRot = localRot * q;
-            else rotation = q * rotation;
-        }
+        void Turn(Quaternion q, Space relativeTo) => localRot = localRot * q;
 
         /// <summary>Turns about a world axis through a world point.</summary>
         public void RotateAround(Vector3 point, Vector3 axis, float angle)

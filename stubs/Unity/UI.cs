@@ -14,8 +14,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum Type { Simple, Filled }
+        public enum FillMethod { Horizontal }
         public enum OriginHorizontal { Left, Right }
 
         float fill = 1f;
@@ -25,10 +25,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
-    public class Text : Graphic
-    {
-        public string text = "";
-    }
+    public class Text : Graphic { }
 
     public class Selectable : Behaviour { }
 
