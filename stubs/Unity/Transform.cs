@@ -76,12 +76,12 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) =>
-            Turn(Quaternion.Euler(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo) =>
-            Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
+            Turn(Quaternion.Euler(xAngle, yAngle, zAngle));
+        public void Rotate(Vector3 axis, float angle) => Turn(Quaternion.AngleAxis(angle, axis));
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) => Rotate(axis, angle);
 
-        void Turn(Quaternion q, Space relativeTo) => localRot = localRot * q;
+        /// <summary>Space has only Self here, so every turn is in local space.</summary>
+        void Turn(Quaternion q) => localRot = localRot * q;
 
         /// <summary>Turns about a world axis through a world point.</summary>
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
