@@ -66,16 +66,12 @@ public class FlightTests : SceneTest
         Engine.Step();
         Near(180f, go.transform.eulerAngles.y, 0.01f);
 
-        Input.SetKey(KeyCode.RightArrow, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.RightArrow, false);
+        Hold(KeyCode.RightArrow, 1 / 60f); // one frame
         // 182 wraps to -182, which is 178
         Near(178f, go.transform.eulerAngles.y, 0.01f);
 
         Vector3 before = go.transform.position;
-        Input.SetKey(KeyCode.W, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.W, false);
+        Hold(KeyCode.W, 1 / 60f); // one frame
         Near(2f, (go.transform.position - before).magnitude, 0.001f);
 
         Input.SetKey(KeyCode.Space, true);
@@ -89,9 +85,7 @@ public class FlightTests : SceneTest
     {
         var roll = Obj("Player").AddComponent<AircraftDodgeRoll>();
         Engine.Step();
-        Input.SetKey(KeyCode.E, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.E, false);
+        Hold(KeyCode.E, 1 / 60f); // one frame
         Engine.Run(14 / 60f); // 15 frames of 12 degrees
         Near(180f, roll.transform.eulerAngles.z, 0.1f);
         Engine.Run(0.3f);
@@ -113,9 +107,7 @@ public class FlightTests : SceneTest
     {
         var roll = Obj("Player").AddComponent<Control_BarrelRoll>();
         Engine.Step();
-        Input.SetKey(KeyCode.Q, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.Q, false);
+        Hold(KeyCode.Q, 1 / 60f); // one frame
         Assert.Equal(0.5f, Time.timeScale);
 
         Engine.Run(1.5f); // 0.75 s of game time: half way round
