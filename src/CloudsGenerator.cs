@@ -29,9 +29,7 @@ public class CloudsGenerator : MonoBehaviour
                 currPos.x += Random.Range(Density / 5.0f, Density * 5.0f);
 
                 int px = (int)(HeightMap.width * (currPos.x) / (EndPos - StartPos).x);
-                // Both texel coordinates are scaled by the x extent, so a non-square area maps z
-                // by the x span.
-                int py = (int)(HeightMap.height * (currPos.z) / (EndPos - StartPos).x);
+                int py = (int)(HeightMap.height * (currPos.z) / (EndPos - StartPos).z);
 
                 // Points below the green threshold are skipped but still advance x.
                 if (HeightMap.GetPixel(px, py).g < 0.75f) continue;

@@ -28,9 +28,7 @@ public class DirectionCheck : MonoBehaviour
     {
         direction = Vector3.Normalize(Player.transform.position - obj.transform.position);
 
-        // TransformPoint applies rotation and scale again to a vector already in world space, so
-        // the offset is not simply forward times SetPos unless the object has no rotation.
-        Vector3 destination = transform.TransformPoint(Player.transform.forward * SetPos);
+        Vector3 destination = transform.position + Player.transform.forward * SetPos;
         obj.transform.position = destination;
 
         y += (Time.deltaTime * 5);

@@ -7,7 +7,7 @@ public class FPS60 : MonoBehaviour
         // Only mobile platforms get the frame-rate cap.
         if (Application.isMobilePlatform)
         {
-            Application.targetFrameRate = 300;
+            Application.targetFrameRate = 60;
         }
     }
 }

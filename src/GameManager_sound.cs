@@ -89,6 +89,7 @@ public class GameManager_sound : MonoBehaviour
         if(joycon.GetButton(Joycon.Button.SL) == true && joycon.GetButton(Joycon.Button.SR) == true)
         {
             hasPlayedBgm = false;
+            bgmPlayer.Stop();
             SceneManager.LoadScene("Title");
         }
     }

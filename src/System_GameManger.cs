@@ -102,7 +102,10 @@ public class System_GameManger : MonoBehaviour
         }
         // Holding joystick buttons 8 and 9 together returns to Title in any state.
         if (Input.GetKey(KeyCode.JoystickButton8) && Input.GetKey(KeyCode.JoystickButton9))
+        {
+            bgmPlayer.Stop();
             SceneManager.LoadScene("Title");
+        }
     }
 
     /// <summary>

@@ -258,7 +258,7 @@ public class HudTests : SceneTest
         Assert.Equal(-1, Application.targetFrameRate);
         Application.isMobilePlatform = true;
         Obj("Fps").AddComponent<FPS60>();
-        Assert.Equal(300, Application.targetFrameRate);
+        Assert.Equal(60, Application.targetFrameRate);
     }
 
     [Fact]
@@ -298,8 +298,8 @@ public class HudTests : SceneTest
         Engine.Set(check, "obj", mark);
         Engine.Run(1f);
         Near(5f, check.transform.eulerAngles.y, 0.01f);
-        // placed by the turn of the frame before, applied twice (TransformPoint of a world direction)
-        Near(new Vector3(1, 2, 3) + Quaternion.Euler(0, 2 * 5 * 59 / 60f, 0) * new Vector3(0, 0, 10), mark.transform.position);
+        // placed SetPos along the forward of the frame before
+        Near(new Vector3(1, 2, 3) + Quaternion.Euler(0, 5 * 59 / 60f, 0) * new Vector3(0, 0, 10), mark.transform.position);
     }
 
     [Fact]

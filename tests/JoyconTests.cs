@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using CriWare;
 using CriWare.Assets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -221,7 +222,10 @@ public class JoyconTests : SceneTest
 
         pad.SetButton(Joycon.Button.SL, true);
         pad.SetButton(Joycon.Button.SR, true);
+        var bgm = Get<CriAtomExPlayer>(gm, "bgmPlayer");
+        Assert.Equal(CriAtomExPlayer.Status.Playing, bgm.PlayerStatus);
         Engine.Step();
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
+        Assert.Equal(CriAtomExPlayer.Status.Stop, bgm.PlayerStatus); // no music into the title
     }
 }
