@@ -25,6 +25,7 @@ public class Control_PlayerMissile : MonoBehaviour
     /// the cooldown.
     /// </summary>
     private float lastFireTime = -Mathf.Infinity; // 前回の発射時刻（初期値はマイナス無限大）
+    private int cameraLaunch; // the latest missile camera switch; only it switches back
 
     public void Update()
     {
@@ -46,9 +47,8 @@ public class Control_PlayerMissile : MonoBehaviour
         if (missilePrefab == null || missileSpawnPoint == null) return;
 
         Vector3 launchDirection = missileSpawnPoint.forward.normalized;
-        // The model's forward axis is pointed at world up whatever the aim. Travel direction comes
-        // only from the velocity.
-        Quaternion launchRotation = Quaternion.LookRotation(Vector3.up);
+        // The model's forward axis is pointed along the launch direction, the way it flies.
+        Quaternion launchRotation = Quaternion.LookRotation(launchDirection);
 
         // ミサイルを生成
         GameObject missile = Instantiate(missilePrefab, missileSpawnPoint.position, launchRotation);
@@ -84,10 +84,12 @@ public class Control_PlayerMissile : MonoBehaviour
     // コルーチンでカメラの切り替えと復帰
     private System.Collections.IEnumerator SwitchToMissileCamera()
     {
+        int launch = ++cameraLaunch;
         mainCamera.enabled = false;
         missileCamera.enabled = true;
 
         yield return new WaitForSeconds(cameraFollowDuration);
+        if (launch != cameraLaunch) yield break;
 
         missileCamera.enabled = false;
         mainCamera.enabled = true;

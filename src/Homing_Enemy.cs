@@ -68,10 +68,11 @@ public class Homing_Enemy : MonoBehaviour
         {
             for (int i = 0; i < Enemy_Count; i++)
             {
+                if (Enemy[i] == null) continue; // a locked enemy destroyed since gets no bullet
                 GameObject go = Instantiate(bullet, origin, bullet.transform.rotation);
                 go.AddComponent<Bullet>();
                 go.AddComponent<Rigidbody>();
-                // A locked enemy destroyed since it was locked throws here.
+                // Destroyed locks were skipped above, so the target exists here.
                 go.GetComponent<Bullet>().Target = Enemy[i].transform;
             }
         }

@@ -37,7 +37,7 @@ public class JoyConPointer : MonoBehaviour
     void Update()
     {
         // Joycon が接続されている場合にその値を取得して適用
-        if (joycons.Count > 0)
+        if (joycons.Count > jc_ind)
         {
             Joycon j = joycons[jc_ind];
 

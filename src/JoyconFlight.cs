@@ -173,8 +173,9 @@ public class JoyconFlight : MonoBehaviour
 
         float elapsed = 0f;
         Vector3 startPos = transform.position;
-        // The slide target is fixed in world space at the moment the roll starts.
+        // The slide is added a frame's share at a time, so the forward travel of FixedUpdate is kept.
         Vector3 endPos = startPos + slideDirection.normalized * slideDistance;
+        Vector3 slidPos = startPos;
 
         while (elapsed < rollDuration)
         {
@@ -187,17 +188,17 @@ public class JoyconFlight : MonoBehaviour
             transform.Rotate(rotationAxis, angle, Space.Self);
 
             // 横移動
-            transform.position = Vector3.Lerp(startPos, endPos, t);
+            transform.position += Vector3.Lerp(startPos, endPos, t) - slidPos;
+            slidPos = Vector3.Lerp(startPos, endPos, t);
 
             elapsed += Time.deltaTime;
             yield return null;
         }
 
         // 終了位置補正
-        transform.position = endPos;
+        transform.position += endPos - slidPos;
 
-        // t stays below 1 inside the loop, which is why the position is snapped to endPos just
-        // above.
+        // t stays below 1 inside the loop, which is why the rest of the slide is added just above.
         isRolling = false;
         isMoving = true;
     }

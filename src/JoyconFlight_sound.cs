@@ -135,6 +135,7 @@ public class JoyconFlight_sound : MonoBehaviour
         float elapsed = 0f;
         Vector3 startPos = transform.position;
         Vector3 endPos = startPos + slideDirection.normalized * slideDistance;
+        Vector3 slidPos = startPos; // the slide so far; FixedUpdate's forward travel is kept
 
         while (elapsed < rollDuration)
         {
@@ -147,14 +148,15 @@ public class JoyconFlight_sound : MonoBehaviour
             transform.Rotate(rotationAxis, angle, Space.Self);
 
             // Slide smoothly
-            transform.position = Vector3.Lerp(startPos, endPos, t);
+            transform.position += Vector3.Lerp(startPos, endPos, t) - slidPos;
+            slidPos = Vector3.Lerp(startPos, endPos, t);
 
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        // Ensure it's snapped to end position
-        transform.position = endPos;
+        // Ensure the whole slide is made
+        transform.position += endPos - slidPos;
         isRolling = false;
         isMoving = true;
     }

@@ -5,7 +5,7 @@ using CriWare.Assets;
 
 /// <summary>
 /// Rotates the body to controller jc_ind's orientation and pushes it with a force of 4000 along its
-/// local up axis every frame.
+/// local up axis, given each frame in proportion to the frame's share of a physics step.
 /// </summary>
 public class PlayerMove : MonoBehaviour
 {
@@ -58,7 +58,7 @@ public class PlayerMove : MonoBehaviour
         (orientation.w, orientation.x) = (orientation.x, orientation.w);
 
         // 機体の上方向に力を加える
-        rb.AddRelativeForce(Vector3.up * 4000, ForceMode.Force); // 前進させる場合
+        rb.AddRelativeForce(Vector3.up * 4000 * Time.deltaTime / Time.fixedDeltaTime, ForceMode.Force); // 前進させる場合
 
         // Joyconのクオータニオンを適用
 

@@ -45,9 +45,8 @@ public class Throw2 : MonoBehaviour
         targetTransform = target.transform;
 
         targetPos = targetTransform.position;
-        // The local position is subtracted from a world position, so the aim is only correct when
-        // this object has no parent or its parent sits at the origin.
-        myPos = myTransform.localPosition;
+        // Both positions are in world space, so the aim holds under any parent.
+        myPos = myTransform.position;
 
         targetX = targetPos.x - myPos.x;
         targetY = targetPos.y - myPos.y;

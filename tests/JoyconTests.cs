@@ -56,13 +56,14 @@ public class JoyconTests : SceneTest
         Quaternion before = go.transform.rotation;
         Vector3 side = go.transform.right;
         Release(Joycon.Button.DPAD_LEFT);
-        Vector3 start = go.transform.position;
+        Vector3 start = go.transform.position, ahead = go.transform.up;
         Assert.Equal(1, Starts("roll"));
         Engine.Run(29 / 60f);
         Near(180f, Quaternion.Angle(before, go.transform.rotation), 0.5f);
         // float elapsed time is just under 1 s after 60 frames: a 61st frame of 6 deg, then the snap
         Engine.Run(32 / 60f);
-        Near(start + side * 5f, go.transform.position, 0.01f);
+        // the slide of 5 on top of the flight on: 51 physics steps of 1.6
+        Near(start + side * 5f + ahead * 81.6f, go.transform.position, 0.01f);
         Near(6f, Quaternion.Angle(before, go.transform.rotation), 0.1f);
 
         go.transform.rotation = Quaternion.Euler(20, 70, 30);
@@ -152,13 +153,20 @@ public class JoyconTests : SceneTest
         Quaternion q = go.transform.rotation;
         Near(new Vector3(0.8f, 0, 0), new Vector3(q.x, q.y, q.z));
         Near(0.6f, q.w);
-        // PlayerMove pushes 4000 along its up for one 0.02 s step on mass 1
-        if (script == typeof(PlayerMove)) Near(new Vector3(0, 80, 0), go.GetComponent<Rigidbody>().velocity);
+        // PlayerMove pushes 4000 along its up for one frame of 1/60 s on mass 1
+        var rb = go.GetComponent<Rigidbody>();
+        if (script == typeof(PlayerMove)) Near(new Vector3(0, 66.67f, 0), rb.velocity);
 
         Release(Joycon.Button.DPAD_DOWN);
         q = go.transform.rotation;
         Near(recenters ? 1f : 0.8f, q.x);
         Near(recenters ? 0f : 0.6f, q.w);
+        if (script != typeof(PlayerMove)) return;
+        // at 30 frames a second the push is still 4000 a second: 2000 down (recentered) in 0.5 s
+        Engine.Step(1 / 30f);
+        Vector3 v = rb.velocity;
+        for (int i = 0; i < 15; i++) Engine.Step(1 / 30f);
+        Near(new Vector3(0, -2000, 0), rb.velocity - v, 0.5f);
     }
 
     [Fact]

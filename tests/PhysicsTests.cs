@@ -217,6 +217,13 @@ public class PhysicsTests : SceneTest
         Assert.Equal(new[] { near.transform, side.transform, far.transform }, shots.Select(s => s.GetComponent<Bullet>().Target));
         Engine.Run(7f);
         Assert.All(shots, s => Near(s.GetComponent<Bullet>().Target.position, s.transform.position, 1f));
+        // a lock destroyed since gets no bullet; the others still do
+        GameObject.Destroy(far);
+        Engine.Step();
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Input.SetMouseButton(0, false);
+        Assert.Equal(new[] { near.transform, side.transform }, Bullets().Skip(3).Select(s => s.GetComponent<Bullet>().Target));
 
         Press(KeyCode.R);
         Assert.Equal("Enemy", near.tag);
