@@ -82,7 +82,7 @@ public class BossHp : MonoBehaviour
 
         for (int i = 0; i < weakLength; i++)
         {
-            if (weak[i].GetComponent<Weak_Attack_Count>().count == 10)
+            if (weak[i].GetComponent<Weak_Attack_Count>().count >= 10)
             {
                 // weakmax never returns to false. Each broken point keeps costing 500 every frame,
                 // so six broken points take 3000 off 10000.
@@ -100,8 +100,8 @@ public class BossHp : MonoBehaviour
 
         BossHP.value = (float)currentHP / (float)maxHP;
 
-        // This is strictly below zero, so an HP of exactly 0 does not clear.
-        if (currentHP < 0)
+        // An HP of exactly 0 clears too.
+        if (currentHP <= 0)
         {
             isClear = true;
         }

@@ -45,10 +45,10 @@ public class Boss_Look : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 may = new Vector3(BossTransform.position.x, 0, BossTransform.position.z);
-        targetPos = new Vector3(TargetTransform.position.x, 0, TargetTransform.position.z);
+        Vector3 may = new Vector3(BossTransform.position.x, BossTransform.position.y, BossTransform.position.z);
+        targetPos = new Vector3(TargetTransform.position.x, BossTransform.position.y, TargetTransform.position.z);
 
-        // Heights are zeroed first, so the player's height never changes the distance.
+        // Both take the boss's height, so the player's height never changes the distance or the boss's pitch.
         SLDistance = (may - targetPos).magnitude;
 
         // The Boss_Beam component is looked up on every frame, so the beam object must always have
@@ -82,8 +82,8 @@ public class Boss_Look : MonoBehaviour
         while (LookDuration * time <= LookDuration)
         {
             time += Time.deltaTime / LookDuration;
-            Vector3 pos = Vector3.Slerp(currentPos, targetPos, time);
-            transform.LookAt(pos);
+            Vector3 pos = Vector3.Slerp(currentPos, targetPos - transform.position, time);
+            transform.LookAt(transform.position + pos);
             yield return null;
         }
         look = false;

@@ -61,7 +61,7 @@ public class Weak : MonoBehaviour
     {
 
         //右左両スタン
-        if (Elbow_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Elbow_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 
@@ -71,7 +71,7 @@ public class Weak : MonoBehaviour
             Invoke("Stop_Elbow_L", 1.45f);//1.45秒後にスタン解除
         }
 
-        if (Elbow_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Elbow_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 
@@ -79,7 +79,7 @@ public class Weak : MonoBehaviour
             Invoke("Stop_Elbow_R", 2.5f);//2.5秒後にスタン解除
         }
 
-        if (Knee_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Knee_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 
@@ -87,7 +87,7 @@ public class Weak : MonoBehaviour
             Invoke("Stop_Knee_L", 1.3f);//1.3秒後にスタン解除
         }
 
-        if (Knee_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Knee_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 
@@ -95,7 +95,7 @@ public class Weak : MonoBehaviour
             Invoke("Stop_Knee_R", 1.3f);//1.3秒後にスタン解除
         }
 
-        if (Shoulder_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Shoulder_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 
@@ -103,7 +103,7 @@ public class Weak : MonoBehaviour
             Invoke("Stop_Shoulder_L", 1.45f);//1.45秒後にスタン解除
         }
 
-        if (Shoulder_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Shoulder_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
 

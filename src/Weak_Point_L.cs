@@ -20,7 +20,7 @@ public class Weak_Point_L : MonoBehaviour
     void Update()
     {
         //HPが0になると壊れた状態になる
-        if (currentHp == 0)
+        if (currentHp <= 0)
         {
             // The object must have a CinemachineImpulseSource, or this throws.
             GetComponent<CinemachineImpulseSource>().GenerateImpulse(); //ImpulseSourceがアタッチされていたら

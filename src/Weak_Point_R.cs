@@ -26,9 +26,8 @@ public class Weak_Point_R : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Checks for exactly zero, so a hit value that steps past zero into negatives would never
-        // break the joint.
-        if (currentHp == 0)
+        // Checks for zero or below, so hits that step past zero still break the joint.
+        if (currentHp <= 0)
         {
             GetComponent<CinemachineImpulseSource>().GenerateImpulse();
             anim.SetBool("Break_R", true);

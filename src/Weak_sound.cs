@@ -46,42 +46,42 @@ public class Weak_sound : MonoBehaviour
     void Update()
     {
         // The count is reset to 0 inside Start_Elbow_L, so this fires once per ten hits.
-        if (Elbow_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Elbow_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Elbow_L();
             Invoke("Stop_Elbow_L", 1.45f);
         }
 
-        if (Elbow_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Elbow_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Elbow_R();
             Invoke("Stop_Elbow_R", 2.5f);
         }
 
-        if (Knee_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Knee_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Knee_L();
             Invoke("Stop_Knee_L", 1.3f);
         }
 
-        if (Knee_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Knee_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Knee_R();
             Invoke("Stop_Knee_R", 1.3f);
         }
 
-        if (Shoulder_L.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Shoulder_L.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Shoulder_L();
             Invoke("Stop_Shoulder_L", 1.45f);
         }
 
-        if (Shoulder_R.GetComponent<Weak_Attack_Count>().count == 10)
+        if (Shoulder_R.GetComponent<Weak_Attack_Count>().count >= 10)
         {
             Stop_Attack();
             Start_Shoulder_R();
@@ -92,10 +92,10 @@ public class Weak_sound : MonoBehaviour
         // ends.
         if(anim.GetCurrentAnimatorStateInfo(0).IsName("Boss_Idle") && elbow_left == true && elbow_right == true)
         {
-            // Stays true each idle frame until Stop_Stun clears the flags, so these Invokes are
-            // queued repeatedly over that time.
+            // The flags are cleared right away, so these Invokes are queued once per pair.
             step1 = true;
             Stop_Attack();
+            elbow_left = elbow_right = false;
             Invoke("Start_Stun", 2f);
             // The stun runs from 2 s to 10 s; the next pair of joints appears 4 s after the stun
             // ends.
@@ -107,6 +107,7 @@ public class Weak_sound : MonoBehaviour
         {
             step2 = true;
             Stop_Attack();
+            knee_left = knee_right = false;
             Invoke("Start_Stun", 2f);
             Invoke("Stop_Stun", 10f);
             Invoke("ApearStep2", 14f);
@@ -117,6 +118,7 @@ public class Weak_sound : MonoBehaviour
         {
             isClear = true;
             Stop_Attack();
+            shoulder_left = shoulder_right = false;
             Invoke("Start_Stun", 2f);
         }
     }

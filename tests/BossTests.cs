@@ -106,8 +106,8 @@ public class BossTests : SceneTest
         return s;
     }
 
-    /// <summary>Bullets put on the target one after another, two frames each (at least one physics step).</summary>
-    static GameObject Shoot(GameObject at, int n = 1)
+    /// <summary>Bullets put on the target one after another, two frames each (at least one physics step); a volley puts all n in at once.</summary>
+    static GameObject Shoot(GameObject at, int n = 1, bool volley = false)
     {
         GameObject b = null;
         for (int i = 0; i < n; i++)
@@ -116,7 +116,7 @@ public class BossTests : SceneTest
             b.tag = "Bullet";
             b.GetComponent<Rigidbody>().useGravity = false;
             b.transform.position = at.transform.position;
-            Engine.Run(1 / 30f);
+            if (!volley || i == n - 1) Engine.Run(1 / 30f);
         }
         return b;
     }
@@ -185,7 +185,8 @@ public class BossTests : SceneTest
         Assert.Equal(0, shake.ImpulsesSent);
         Assert.False(anim.GetBool(flag));
 
-        Shoot(point, 7);
+        Shoot(point, 6);
+        Shoot(point, 2, true); // 1 HP left, two bullets at once: -1
         Engine.Run(0.5f);
         Assert.Equal(0f, slider.value);
         Assert.Equal(1, shake.ImpulsesSent);
@@ -205,7 +206,8 @@ public class BossTests : SceneTest
         var look = s.Boss.GetComponent<Boss_Look>();
         Engine.Step();
 
-        Shoot(s.Points[0], 10);
+        Shoot(s.Points[0], 9);
+        Shoot(s.Points[0], 2, true); // 9 -> 11 in one step
         Assert.False(s.Points[0].activeSelf);
         Assert.True(s.Anim.GetCurrentAnimatorStateInfo(0).IsName("Elbow_L"));
         Assert.Equal(0, s.Points[0].GetComponent<Weak_Attack_Count>().count);
@@ -223,15 +225,13 @@ public class BossTests : SceneTest
         Engine.Run(7.9f);
         Assert.True(s.Anim.GetBool("is_Stun"));
         Engine.Run(0.2f);
-        // Weak_sound queues its timers on every frame until Stop_Stun, so its stun comes back until 12 s
-        if (stage == typeof(Weak)) Assert.True(look.enabled && !s.Anim.GetBool("is_Stun"));
+        Assert.True(look.enabled && !s.Anim.GetBool("is_Stun"));
         Engine.Run(2.1f);
         Assert.True(look.enabled && attack.isAttack && !s.Anim.GetBool("is_Stun"));
         Assert.False(s.Points[2].activeSelf || s.Points[3].activeSelf);
         Near(1.8f, Until(() => s.Points[2].activeSelf && s.Points[3].activeSelf), 0.05f);
         if (stage == typeof(Weak)) Assert.True(s.Stage.WeakSet);
 
-        Engine.Run(11f); // Weak_sound's queued timers run out
         Assert.False(s.Stage.step2);
         Shoot(s.Points[2], 10);
         Engine.Run(1.5f);
@@ -239,6 +239,9 @@ public class BossTests : SceneTest
         Assert.False(s.Points[2].activeSelf || s.Points[3].activeSelf);
         Near(1.3f, Until(() => s.Stage.step2), 0.05f);
         Near(14f, Until(() => s.Points[4].activeSelf && s.Points[5].activeSelf), 0.05f);
+        Shoot(s.Points[4], 10);
+        Engine.Run(1f);
+        Assert.False(s.Points[4].activeSelf); // broken points stay hidden
     }
 
     [Fact]
@@ -254,13 +257,14 @@ public class BossTests : SceneTest
         Assert.Equal(510, hp.currentHP);
         Near(510f / 530f, s.Hp.value, 0.0001f);
 
-        Shoot(s.Points[0], 10); // Weak sets the count back to 0 after BossHp saw the 10
+        Shoot(s.Points[0], 9);
+        Shoot(s.Points[0], 2, true); // Weak sets the count back to 0 after BossHp saw the 11
         Assert.Equal(0, s.Points[0].GetComponent<Weak_Attack_Count>().count);
         Assert.Equal(10, hp.currentHP);
 
         Shoot(s.Hitboxes[1], 2);
         Assert.Equal(0, hp.currentHP);
-        Assert.False(hp.isClear);
+        Assert.True(hp.isClear);
         Shoot(s.Hitboxes[0]);
         Assert.Equal(-5, hp.currentHP);
         Assert.Equal(0f, s.Hp.value);
@@ -372,14 +376,15 @@ public class BossTests : SceneTest
     {
         var s = Build();
         s.Attack.enabled = false;
+        s.Boss.transform.position = new Vector3(0, 20, 100); // off the origin and above the ground
         Engine.Step();
         Near(new Vector3(0, 0, 1), s.Boss.transform.forward, 0.001f);
-        s.Player.transform.position = new Vector3(300, 80, 0);
+        s.Player.transform.position = new Vector3(300, 80, 100);
         Engine.Step();
         Near(new Vector3(1, 0, 0), s.Boss.transform.forward, 0.001f);
 
         s.Anim.SetBool("is_Stun", true);
-        s.Player.transform.position = new Vector3(0, 50, -300);
+        s.Player.transform.position = new Vector3(0, 50, -200);
         Engine.Run(0.5f);
         Near(90f, Yaw(s.Boss.transform), 0.01f);
         s.Anim.SetBool("is_Stun", false);
@@ -388,7 +393,7 @@ public class BossTests : SceneTest
         Engine.Run(1.1f);
         Near(180f, Yaw(s.Boss.transform), 0.01f);
 
-        s.Player.transform.position = new Vector3(15, 50, 0); // nearer than 20 on the ground
+        s.Player.transform.position = new Vector3(15, 50, 100); // nearer than 20 on the ground
         Engine.Run(0.5f);
         Near(180f, Yaw(s.Boss.transform), 0.01f);
     }
