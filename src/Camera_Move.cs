@@ -56,7 +56,7 @@ public class Camera_Move : MonoBehaviour
 
         // Each press raises i. Even i gives the chase view behind the target, odd i the view along
         // the Boss-to-target line.
-        if (Input.GetKeyDown(KeyCode.C) || Input.GetKey(KeyCode.JoystickButton6))
+        if (Input.GetKeyDown(KeyCode.C) || Input.GetKeyDown(KeyCode.JoystickButton6))
         {
             i++;
         }
@@ -88,13 +88,13 @@ public class Camera_Move : MonoBehaviour
         }
         else
         {
-            // Horizontal placement comes from the Boss-to-target direction scaled to CamDistance.
-            // Height still comes from positionOffset.y.
+            // Horizontal placement comes from the world Boss-to-target direction scaled to
+            // CamDistance. Height still comes from positionOffset.y.
             CamDirection = target.position - Boss.position;
 
             CamPos = CamDirection.normalized * CamDistance;
 
-            Vector3 targetPos = target.TransformPoint(new Vector3(CamPos.x, positionOffset.y, CamPos.z));
+            Vector3 targetPos = target.position + new Vector3(CamPos.x, positionOffset.y, CamPos.z);
             transform.position = Vector3.SmoothDamp(
                 transform.position,
                 targetPos,

@@ -110,7 +110,7 @@ public class DirectionMeter : MonoBehaviour
 
         // Vector3.Angle is unsigned (0 to 180), so the sign is recovered below from the yaw half:
         // 0..180 keeps it positive, 180..360 makes it negative.
-        angle = Vector3.Angle(origin, Player.transform.forward);
+        angle = Vector3.Angle(origin - new Vector3(playerPos.x, 0, playerPos.z), Player.transform.forward);
         if (0 <= playerAngle.y && playerAngle.y <= 180)
         {
             witchangle = angle;

@@ -38,13 +38,14 @@ public class JoyConSphere : MonoBehaviour
         // (Pp + t * Pd - P0) dot N = 0
 
         // t を求める
+        if (Vector3.Dot(planeNormal, playerForward) == 0) return;
         float t = (Vector3.Dot(planeNormal, planePoint) - Vector3.Dot(planeNormal, playerPosition)) / Vector3.Dot(planeNormal, playerForward);
 
         // 交点の計算
         Vector3 intersectionPoint = playerPosition + t * playerForward;
 
-        // If forward is parallel to the plane, the divisor is zero and t becomes infinite or NaN.
-        // A negative t puts the point behind the Player.
+        // If forward is parallel to the plane there is no crossing and the object stays where it
+        // was. A negative t puts the point behind the Player.
         transform.position = intersectionPoint;
     }
 }

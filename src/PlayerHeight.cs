@@ -65,7 +65,7 @@ public class PlayerHeight : MonoBehaviour
         Height.value = (float)Player.GetComponent<Transform>().position.y / (float)MaxHeight;
 
         //危険地帯に行ったら
-        if (Player.GetComponent<Transform>().position.y <= 50)
+        if (Player.GetComponent<Transform>().position.y <= DangerHeight)
         {
             // The sound flag makes the clip start only once on entering the zone rather than
             // restarting every frame.
@@ -99,10 +99,11 @@ public class PlayerHeight : MonoBehaviour
             Image.GetComponent<Image>().color = Color.white;
             //脱出時に使用する変数
             danger = false;
+            under = false;
         }
-        // This branch runs every frame while the player is at or below 15, starting two new
-        // coroutines each time; both fades act on the same panel.
-        if(Player.GetComponent<Transform>().position.y <= 15)
+        // The under flag starts the fade out and in once on reaching 15 or below; it is cleared
+        // above the danger height.
+        if(Player.GetComponent<Transform>().position.y <= 15 && !under)
         {
             StartCoroutine(FadeOut());
             StartCoroutine(FadeIn());

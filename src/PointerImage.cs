@@ -28,9 +28,9 @@ public class PointerImage : MonoBehaviour
     {
         // 球の位置に基づいてAnchored Positionを設定
         float x = SphereTransfrom.position.x * -scale;
-        // X is mirrored. A sphere at (2, y, 1) gives an anchored position of (-30, 30, 15).
+        // X is mirrored and z goes to y. A sphere at (2, y, 1) gives an anchored position of (-30, 15).
         float z = SphereTransfrom.position.z * scale;
-        rectTransform.anchoredPosition = new Vector3(x, 30, z);
+        rectTransform.anchoredPosition = new Vector2(x, z);
     }
 
     /// <summary>

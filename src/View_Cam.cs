@@ -9,9 +9,9 @@ public class View_Cam : MonoBehaviour
        float my = Input.GetAxis("Mouse Y");
        if (Mathf.Abs(my) > 0.001f)
        {
-           // Pitches around the world X axis through the player by the raw mouse delta, with no
-           // limit.
-           transform.RotateAround(player.transform.position, Vector3.right, -1 * my);
+           // Pitches around the camera's own right axis through the player by the raw mouse delta,
+           // with no limit.
+           transform.RotateAround(player.transform.position, transform.right, -1 * my);
        }  
     }
 }

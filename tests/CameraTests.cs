@@ -65,14 +65,19 @@ public class CameraTests : SceneTest
         Engine.Run(3f);
         Near(new Vector3(0, 2, -8), cam.transform.position, 0.15f);
 
+        player.rotation = Quaternion.Euler(0, 90, 0); // the boss view keeps to the world line
         Press(KeyCode.C);
         Engine.Run(3f);
         Near(new Vector3(-Mathf.Sqrt(68), 2, 0), cam.transform.position, 0.15f);
         Looks(new Vector3(15 + Mathf.Sqrt(68), -2, 0), cam.transform);
 
+        player.rotation = Quaternion.identity;
         Press(KeyCode.C);
         Engine.Run(3f);
         Near(new Vector3(0, 2, -8), cam.transform.position, 0.15f);
+        Hold(KeyCode.JoystickButton6, 0.5f); // held: one switch
+        Engine.Run(3f);
+        Near(new Vector3(-Mathf.Sqrt(68), 2, 0), cam.transform.position, 0.15f);
         // no Rigidbody on the target: the base field of view, no error
         Near(60f, cam.GetComponent<Camera>().fieldOfView);
         Assert.Empty(Engine.Errors);
@@ -137,6 +142,12 @@ public class CameraTests : SceneTest
         Engine.Run(0.5f); // 30 frames of one degree
         Near(new Vector3(0, -5, -Mathf.Sqrt(75)), cam.transform.position);
         Near(330f, cam.transform.eulerAngles.x, 0.05f);
+
+        player.transform.rotation = Quaternion.Euler(0, 90, 0); // turned with the player
+        cam.transform.RotateAround(Vector3.zero, Vector3.up, 90);
+        Engine.Run(0.5f); // pitches about its own right, no roll
+        Near(new Vector3(-5, -Mathf.Sqrt(75), 0), cam.transform.position);
+        Near(new Vector3(300, 90, 0), cam.transform.eulerAngles, 0.05f);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class HudTests : SceneTest
     public void CompassStripMovesAndFillsTheNImageWithTheHeading()
     {
         var player = Obj("Player");
+        player.transform.position = new Vector3(100, 50, -30); // away from the origin
         var meter = Obj("Meter").AddComponent<DirectionMeter>();
         var marks = new[] { "N", "NE", "E", "SE", "S", "SW", "W", "NW" }.ToDictionary(n => n, n => Ui<Image>(n));
         foreach (var m in marks) Engine.Set(meter, m.Key, m.Value);
@@ -152,10 +153,10 @@ public class HudTests : SceneTest
 
         player.transform.position = new Vector3(0, 15, 0);
         Engine.Step();
-        player.transform.position = new Vector3(0, 100, 0);
         Assert.False(chest.GetComponent<Boss_Attack>().enabled);
-        Engine.Run(1f);
+        Engine.Run(1f); // still low: one fade
         Near(1f, fade.color.a); // faded out
+        player.transform.position = new Vector3(0, 100, 0);
         Engine.Run(1.5f);
         Near(0.5f, fade.color.a, 0.03f);
         Engine.Run(0.6f);
@@ -216,13 +217,13 @@ public class HudTests : SceneTest
         pointer.SphereTransfrom = sphere.transform;
         Engine.Step();
         Near(new Vector3(10, 0, 0), sphere.transform.position);
-        Near(new Vector3(-150, 30, 0), pointer.transform.localPosition, 0.05f);
+        Near(new Vector3(-150, 0, 0), pointer.transform.localPosition, 0.05f);
 
         player.transform.position = new Vector3(-4, 20, 0);
         player.transform.rotation = Quaternion.Euler(45, 0, 0);
         Engine.Step();
         Near(new Vector3(-4, 0, 20), sphere.transform.position);
-        Near(new Vector3(60, 30, 0), pointer.transform.localPosition, 0.05f);
+        Near(new Vector3(60, 300, 0), pointer.transform.localPosition, 0.05f);
     }
 
     [Fact]
