@@ -60,7 +60,7 @@ public class AircraftDodgeRoll : MonoBehaviour
         if (t > 1f)
         {
             isRolling = false;
-            return;
+            t = 1f; // the last frame sets the end pose
         }
 
         // ロールアングル（回転）

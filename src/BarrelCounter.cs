@@ -19,6 +19,7 @@ public class BarrelCounter : MonoBehaviour
     private Quaternion startRotation;  // 開始時の角度
 
     public List<GameObject> WeakList = new List<GameObject>();
+    private Queue<GameObject> HitWeak = new Queue<GameObject>(); // weak points touched, dropped in turn by ResetList
     public GameObject[] WeakArray;
     private GameObject Player;
     private GameObject Boss;
@@ -88,19 +89,19 @@ public class BarrelCounter : MonoBehaviour
                 isRolling = false;
                 // Restores the half speed set in StartRoll.
                 Time.timeScale = 1f;
-                counter = true;
+                counter = WeakList.Count > 0;
             }
         }
 
-        // Appends every "weak"-tagged object to the existing WeakList entries, then clears WeakSet
-        // so this runs once per set.
+        // Appends every "weak"-tagged object not yet in WeakList, then clears WeakSet so this runs
+        // once per set.
         if (Boss.GetComponent<Weak>().WeakSet)
         {
             WeakArray = new GameObject[0];
             WeakArray = GameObject.FindGameObjectsWithTag("weak");
             foreach (var item in WeakArray)
             {
-                WeakList.Add(item);
+                if (!WeakList.Contains(item)) WeakList.Add(item);
             }
             Boss.GetComponent<Weak>().WeakSet = false;
 
@@ -112,7 +113,7 @@ public class BarrelCounter : MonoBehaviour
         {
 
             // The counter flag is consumed on either branch. Both branches read WeakList[0], so
-            // the list must not be empty here.
+            // the flag is only raised while the list has an entry.
             if (distance > CounterRange)
             {
                 Player.transform.LookAt(WeakList[0].transform.position);
@@ -154,7 +155,8 @@ public class BarrelCounter : MonoBehaviour
             // 10 is the count BossHp treats as a broken weak point.
             other.GetComponent<Weak_Attack_Count>().count = 10;
 
-            // Invoke runs on scaled time, and ResetList drops WeakList[0].
+            // Invoke runs on scaled time, and ResetList drops this weak point.
+            HitWeak.Enqueue(other.gameObject);
             base.Invoke("ResetList", 2f);
         }
     }
@@ -176,7 +178,7 @@ public class BarrelCounter : MonoBehaviour
 
     private void ResetList()
     {
-        WeakList.RemoveAt(0);
+        WeakList.Remove(HitWeak.Dequeue());
         if (WeakList.Count == 0)
         {
             WeakArray = new GameObject[0];

@@ -18,6 +18,7 @@ public class Control_PlayerHit : MonoBehaviour
     private float rollDirection = 1;     // 1:右回り,-1:左回り
 
     public List<GameObject> WeakList = new List<GameObject>();
+    private Queue<GameObject> HitWeak = new Queue<GameObject>(); // weak points touched, dropped in turn by ResetList
 
     [SerializeField] private GameObject Player;
     [SerializeField] private GameObject Child;
@@ -156,10 +157,12 @@ public class Control_PlayerHit : MonoBehaviour
                 // Undoes the 0.5 set when an attack landed mid-roll. StartRoll here leaves the
                 // time scale unchanged.
                 Time.timeScale = 1f;
-                // A counter only follows a roll that was struck by an AttackArea.
+                // A counter only follows a roll that was struck by an AttackArea, and only while a
+                // weak point is listed; without one the strike is dropped.
                 if (isAttack)
                 {
-                    isCounter = true;
+                    isCounter = WeakList.Count > 0;
+                    isAttack = isCounter;
                 }
             }
         }
@@ -172,6 +175,7 @@ public class Control_PlayerHit : MonoBehaviour
             {
                 Player.transform.LookAt(WeakList[0].transform.position);
                 isCounter = false;
+                isAttack = false;
             }
             else if (!isLook)
             {
@@ -190,7 +194,7 @@ public class Control_PlayerHit : MonoBehaviour
             WeakArray = GameObject.FindGameObjectsWithTag("weak");
             foreach (var item in WeakArray)
             {
-                WeakList.Add(item);
+                if (!WeakList.Contains(item)) WeakList.Add(item);
             }
             Boss.GetComponent<Weak>().WeakSet = false;
 
@@ -223,24 +227,24 @@ public class Control_PlayerHit : MonoBehaviour
             myPos = myTransform.position;//自身の座標を取得
             AreaTransform = other.gameObject.transform;//攻撃範囲のtransformを取得
             AreaPos = AreaTransform.position;//攻撃範囲の座標を取得
-            // Direction points from the player toward the attack area, so the impulse pushes
-            // toward it.
-            Direction = AreaPos - myPos;//方向ベクトル算出
+            // Direction points from the attack area toward the player, so the impulse pushes
+            // away from it.
+            Direction = myPos - AreaPos;//方向ベクトル算出
             Vec_size = Direction.magnitude;//ベクトルの大きさを算出
-            // The magnitude is 50·d/floor(d), for example d = 4.6 gives 50·4.6/4 = 57.5. Below 1
-            // the floor is 0, and the float division yields infinity or NaN.
-            Power = (50 /*吹っ飛び力*/ / Mathf.Floor(Vec_size)) * Direction;//吹っ飛び力を算出
+            // Dividing by the distance d gives a magnitude of 50 at any distance.
+            Power = (50 /*吹っ飛び力*/ / Vec_size) * Direction;//吹っ飛び力を算出
 
             rb.AddForce(Power * force, ForceMode.Impulse);//算出した力を加えてプレイヤーを吹っ飛ばす
             // Runs after 3 seconds of scaled time.
             Invoke("ForceReset", 3); // 3秒経過後にプレイヤーの動作をリセット
         }
 
-        // isAttack stays set until CounterMove clears it 1 s after arriving, so weak hits count
-        // only in that window.
+        // isAttack stays set until the roll ends with no counter or CounterMove clears it 1 s
+        // after arriving, so weak hits count only in that window.
         if (other.gameObject.tag == "weak" && isAttack)
         {
             other.GetComponent<Weak_Attack_Count>().count = 10;
+            HitWeak.Enqueue(other.gameObject);
 
             base.Invoke("ResetList", 2f);
         }
@@ -305,7 +309,7 @@ public class Control_PlayerHit : MonoBehaviour
 
     private void ResetList()
     {
-        WeakList.RemoveAt(0);
+        WeakList.Remove(HitWeak.Dequeue());
         if (WeakList.Count == 0)
         {
             WeakArray = new GameObject[0];

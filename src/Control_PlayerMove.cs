@@ -34,7 +34,8 @@ public class Control_PlayerMove : MonoBehaviour
     public bool isInitialize;
 
     /// <summary>
-    /// While true the fighter stops moving forward but can still pitch and roll.
+    /// Set while TurnAround runs. While true the fighter stops moving forward but can still pitch
+    /// and roll.
     /// </summary>
     public bool isTurn;
 
@@ -96,9 +97,9 @@ public class Control_PlayerMove : MonoBehaviour
         transform.Rotate(pitchInput * pitchSpeed * Time.deltaTime, 0f, rollInput * rollSpeed * Time.deltaTime, Space.Self);
 
         // 180度転回処理（R）
-        if (Input.GetKeyDown(KeyCode.JoystickButton3) || Input.GetKeyDown(KeyCode.R))
+        if (isTurn == false && (Input.GetKeyDown(KeyCode.JoystickButton3) || Input.GetKeyDown(KeyCode.R)))
         {
-            // Each press starts its own coroutine.
+            // A press while a turn is running is ignored, so one turn runs at a time.
             StartCoroutine(TurnAround());
         }
 
@@ -137,7 +138,9 @@ public class Control_PlayerMove : MonoBehaviour
     public IEnumerator TurnAround()
     {
         // After 0.5 s the fighter turns 180° about world up; multiplying on the left keeps its
-        // climb angle and bank. Speed is then set to 150 whatever it was before.
+        // climb angle and bank. Speed then goes back to what it was before the turn.
+        isTurn = true;
+        float speed = forwardSpeed;
         forwardSpeed = 0f;
 
         // スピードが0になったのを確認してから180度回転
@@ -151,7 +154,8 @@ public class Control_PlayerMove : MonoBehaviour
         transform.rotation = turnQuaternion * transform.rotation;
 
         // スピードを元に戻す（しないと前に進まないよ）
-        forwardSpeed = 150f;
+        forwardSpeed = speed;
+        isTurn = false;
     }
 
 }

@@ -10,6 +10,7 @@ public class Counter : MonoBehaviour
 {
     public GameObject[] WeakArray;
     public List<GameObject> WeakList = new List<GameObject>();
+    Queue<GameObject> HitWeak = new Queue<GameObject>(); // weak points touched, dropped in turn by ResetList
     GameObject Player;
     GameObject Boss;
     [Header("")] [SerializeField] GameObject obj;
@@ -48,8 +49,8 @@ public class Counter : MonoBehaviour
     {
         distance = (BossPos-Player.transform.position).magnitude;
         Debug.Log(distance);
-        // New weak points are added after the old list and duplicates are not removed, so an entry
-        // already in the list is added again.
+        // New weak points are added after the old list; an entry already in the list is not added
+        // again.
         if (Boss.GetComponent<Weak>().WeakSet == true)
         {
             WeakArray = new GameObject[0];
@@ -57,13 +58,13 @@ public class Counter : MonoBehaviour
 
             foreach (var node in WeakArray)
             {
-                WeakList.Add(node);
+                if (!WeakList.Contains(node)) WeakList.Add(node);
             }
 
             Boss.GetComponent<Weak>().WeakSet = false;
         }
 
-        if (Input.GetKeyDown(KeyCode.Escape))//当たり判定出し
+        if (Input.GetKeyDown(KeyCode.Escape) && WeakList.Count > 0)//当たり判定出し
         {
             if(distance > CounterRange)
             {
@@ -82,8 +83,10 @@ public class Counter : MonoBehaviour
             }
         }
 
-        // Runs every frame and throws if the list is empty; a destroyed head entry is removed one
-        // per frame.
+        // Runs every frame and stops here once the list is empty; a destroyed head entry is
+        // removed one per frame.
+        if(WeakList.Count == 0) return;
+
         if(WeakList[0] == null)
         {
             WeakList.RemoveAt(0);
@@ -104,6 +107,7 @@ public class Counter : MonoBehaviour
             // Setting the count straight to 10 makes Weak run that part's stun on its next Update.
             other.GetComponent<Weak_Attack_Count>().count = 10;
             // The entry is dropped after 2 seconds, once the stun has been triggered.
+            HitWeak.Enqueue(other.gameObject);
             Invoke("ResetList", 2.0f);
         }
     }
@@ -124,7 +128,7 @@ public class Counter : MonoBehaviour
 
     void ResetList()
     {
-        WeakList.RemoveAt(0);
+        WeakList.Remove(HitWeak.Dequeue());
 
         if(WeakList.Count == 0)
         {

@@ -22,9 +22,8 @@ public class PlayerHP : MonoBehaviour
     {
         HP.value = currenHP;                //プレイヤーのHP分スライダーを減らす
 
-        // Death is flagged only when HP is exactly 0. That holds while every hit takes 10 from a
-        // start of 100.
-        if (currenHP == 0)                  //プレイヤーが死亡したら
+        // Death is flagged at 0 or below, so hits that skip past 0 between frames still count.
+        if (currenHP <= 0)                  //プレイヤーが死亡したら
         {
             isDeath = true;
         }

@@ -26,9 +26,8 @@ public class TestPlayerMove : MonoBehaviour
         if (Input.GetKey(KeyCode.RightArrow)) { myPos.y += 2; }
         
 
-        // Negating the yaw past plus or minus 180 degrees jumps it to the other side; at 182 it
-        // becomes -182, which points 4 degrees away from before.
-        if(myPos.y < -180 || myPos.y > 180) { myPos.y *= -1; }
+        // Past plus or minus 180 degrees the yaw wraps by 360; 182 becomes -178, the same heading.
+        if(myPos.y < -180 || myPos.y > 180) { myPos.y -= myPos.y > 0 ? 360 : -360; }
         
         this.transform.rotation = Quaternion.Euler(myPos);
 

@@ -31,7 +31,7 @@ public class FlightTests : SceneTest
         Near(before, player.transform.position, 0.001f);
         Engine.Run(0.2f);
         Near(180f, player.transform.eulerAngles.y, 0.5f);
-        Assert.Equal(150f, player.forwardSpeed);
+        Assert.Equal(50f, player.forwardSpeed); // the speed before the turn
 
         // the start pitch comes back, the roll goes, the yaw of the turn stays
         player.isInitialize = true;
@@ -67,8 +67,10 @@ public class FlightTests : SceneTest
         Near(180f, go.transform.eulerAngles.y, 0.01f);
 
         Hold(KeyCode.RightArrow, 1 / 60f); // one frame
-        // 182 wraps to -182, which is 178
-        Near(178f, go.transform.eulerAngles.y, 0.01f);
+        // 182 wraps to -178, the same heading, and stays there
+        Near(182f, go.transform.eulerAngles.y, 0.01f);
+        Engine.Step();
+        Near(182f, go.transform.eulerAngles.y, 0.01f);
 
         Vector3 before = go.transform.position;
         Hold(KeyCode.W, 1 / 60f); // one frame

@@ -260,9 +260,11 @@ public class PhysicsTests : SceneTest
         Assert.True(bullet == null && other != null);
     }
 
-    static Control_PlayerHit HitPlayer()
+    static Control_PlayerHit HitPlayer(bool weakPoints = true)
     {
-        var boss = BossScene().Item1.gameObject;
+        var (weak, points) = BossScene();
+        if (!weakPoints) foreach (var p in points) p.SetActive(false); // all broken and gone
+        var boss = weak.gameObject;
         var player = Thing("Player", "Player", Vector3.zero, typeof(Rigidbody), typeof(Control_PlayerMove), typeof(Control_PlayerHit));
         player.GetComponent<Control_PlayerMove>().forwardSpeed = 0;
         Obj("Body", typeof(CapsuleCollider)).transform.parent = player.transform;
@@ -287,7 +289,7 @@ public class PhysicsTests : SceneTest
         Assert.Equal(90, hit.currenHP);
         Assert.Equal(90f, Get<Slider>(hit, "HP").value);
         var rb = hit.GetComponent<Rigidbody>();
-        Near(new Vector3(37.5f, 0, 37.5f), rb.velocity);
+        Near(new Vector3(-35.36f, 0, -35.36f), rb.velocity); // 50 away from the area
         Assert.False(body.GetComponent<CapsuleCollider>().enabled);
 
         Engine.Run(0.55f);
@@ -299,6 +301,11 @@ public class PhysicsTests : SceneTest
         Near(0f, Quaternion.Angle(Quaternion.identity, hit.transform.rotation));
         Assert.Equal(90, hit.currenHP);
         Assert.False(hit.isDeath);
+
+        // less than one unit from the area's center: still 50
+        Trigger("Area", "AttackArea", hit.transform.position + new Vector3(0.3f, 0, -0.4f), 3);
+        Engine.Step();
+        Near(new Vector3(-30, 0, 40), rb.velocity);
         Assert.Empty(Engine.Errors);
     }
 
@@ -324,6 +331,7 @@ public class PhysicsTests : SceneTest
     public void RollingWhenHitCountersOntoTheWeakPointInsteadOfDamage()
     {
         var hit = HitPlayer();
+        hit.transform.GetChild(0).gameObject.AddComponent<BoxCollider>(); // two colliders: each touch comes twice
         var elbow = GameObject.Find("Elbow_L");
         Engine.Set(hit, "time", 0.5f);
         Engine.Set(hit, "CounterRange", 1000f);
@@ -342,6 +350,25 @@ public class PhysicsTests : SceneTest
         Engine.Run(2f);
         Assert.Equal(new[] { GameObject.Find("Elbow_R") }, hit.WeakList);
         Assert.Equal(100, hit.currenHP);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AStruckRollOutOfRangeOrWithNoWeakPointLeftArmsNoLaterCounter(bool weakPoints)
+    {
+        var hit = HitPlayer(weakPoints);
+        Engine.Set(hit, "time", 0.5f);
+        Press(KeyCode.Q);
+        var area = Trigger("Area", "AttackArea", new Vector3(1.5f, 0, 1.5f), 3);
+        Engine.Run(0.05f);
+        area.SetActive(false);
+        Engine.Run(3.6f);
+        Engine.Set(hit, "CounterRange", 1000f);
+        Press(KeyCode.Q);
+        Engine.Run(2.5f);
+        Assert.False(GameObject.Find("Chest").GetComponent<Animator>().GetBool("Elbow_L"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -364,9 +391,9 @@ public class PhysicsTests : SceneTest
         }
         Assert.Equal(10f, hp.HP.value);
         Assert.False(hp.isDeath);
-        Trigger("bill", "Untagged", Vector3.zero, 1);
+        Trigger("bill", "AttackArea", Vector3.zero, 1); // both checks: 10 to -10
         Engine.Run(0.05f);
-        Assert.Equal(0f, hp.HP.value);
+        Assert.Equal(-10, hp.currenHP);
         Assert.True(hp.isDeath);
     }
 
@@ -402,8 +429,18 @@ public class PhysicsTests : SceneTest
         points[2].SetActive(true);
         weak.WeakSet = true;
         Engine.Step();
-        Assert.Equal(new[] { points[1], points[1], points[2] }, list);
+        Assert.Equal(new[] { points[1], points[2] }, list);
         Assert.False(weak.WeakSet);
+
+        // touching a point that is not the head drops that one; with none left the key throws nothing
+        player.transform.position = points[2].transform.position;
+        Engine.Run(2.1f);
+        Assert.Equal(new[] { points[1] }, list);
+        player.transform.position = points[1].transform.position;
+        Engine.Run(2.1f);
+        Assert.Empty(list);
+        Press(key);
+        Engine.Run(roll + 0.1f);
         Assert.Empty(Engine.Errors);
     }
 }
