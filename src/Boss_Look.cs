@@ -45,7 +45,7 @@ public class Boss_Look : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 may = new Vector3(BossTransform.position.x, BossTransform.position.y, BossTransform.position.z);
+        Vector3 may = BossTransform.position;
         targetPos = new Vector3(TargetTransform.position.x, BossTransform.position.y, TargetTransform.position.z);
 
         // Both take the boss's height, so the player's height never changes the distance or the boss's pitch.
