@@ -98,7 +98,7 @@ public class BossHp : MonoBehaviour
         currentHP -= dmg;
 
 
-        BossHP.value = (float)currentHP / (float)maxHP;
+        BossHP.value = (float)currentHP / maxHP;
 
         // An HP of exactly 0 clears too.
         if (currentHP <= 0)

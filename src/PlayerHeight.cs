@@ -51,7 +51,7 @@ public class PlayerHeight : MonoBehaviour
         //初期値で高さ、色を指定
         Height.value = 1.0f;
         // Danger marker position as a fraction of the gauge; 50 / 500 = 0.1.
-        DangerPos.value = (float)((float)DangerHeight / (float)MaxHeight);
+        DangerPos.value = (float)DangerHeight / MaxHeight;
 
         //音
         audioSorce = Player.GetComponent<AudioSource>();
@@ -62,7 +62,7 @@ public class PlayerHeight : MonoBehaviour
     void Update()
     {
         //ゲージをプレイヤーの高度でMaxとの割合を反映
-        Height.value = (float)Player.GetComponent<Transform>().position.y / (float)MaxHeight;
+        Height.value = Player.GetComponent<Transform>().position.y / MaxHeight;
 
         //危険地帯に行ったら
         if (Player.GetComponent<Transform>().position.y <= DangerHeight)

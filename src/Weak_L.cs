@@ -46,7 +46,7 @@ public class Weak_L : MonoBehaviour
             text.text = "Elbow_L:";
             // HP fraction from hits: count 3 of maxHP 10 gives 0.7; each object must have a
             // Weak_Attack_Count component.
-            weakHP.value = (float)(maxHP - Elbow.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Elbow.GetComponent<Weak_Attack_Count>().count) / maxHP;
         }
         else if (Knee.activeInHierarchy)
         {
@@ -57,7 +57,7 @@ public class Weak_L : MonoBehaviour
             }
             weakHP.value = 1.0f;
             text.text = "Knee_L:";
-            weakHP.value = (float)(maxHP - Knee.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Knee.GetComponent<Weak_Attack_Count>().count) / maxHP;
         }
         else if (Shoulder.activeInHierarchy)
         {
@@ -68,7 +68,7 @@ public class Weak_L : MonoBehaviour
             }
             weakHP.value = 1.0f;
             text.text = "Shoulder_L:";
-            weakHP.value = (float)(maxHP - Shoulder.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Shoulder.GetComponent<Weak_Attack_Count>().count) / maxHP;
         }
         else
         {

@@ -36,7 +36,7 @@ public class Weak_Point_L : MonoBehaviour
         {
             currentHp -= hit;
             // For example, 7 HP left gives 0.7.
-            slider.value = (float)currentHp / (float)maxHp;
+            slider.value = (float)currentHp / maxHp;
             Destroy(other.gameObject);
         }
     }

@@ -44,7 +44,7 @@ public class Weak_R : MonoBehaviour
             }
             text.text = "Elbow_R:";
             // For example, count 4 gives (10 - 4) / 10 = 0.6.
-            weakHP.value = (float)(maxHP - Elbow.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Elbow.GetComponent<Weak_Attack_Count>().count) / maxHP;
         }
         else if (Knee.activeInHierarchy)
         {
@@ -55,7 +55,7 @@ public class Weak_R : MonoBehaviour
             }
             weakHP.value = 1.0f;
             text.text = "Knee_R:";
-            weakHP.value = (float)(maxHP - Knee.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Knee.GetComponent<Weak_Attack_Count>().count) / maxHP;
 
         }
         else if (Shoulder.activeInHierarchy)
@@ -67,7 +67,7 @@ public class Weak_R : MonoBehaviour
             }
             weakHP.value = 1.0f;
             text.text = "Shoulder_R:";
-            weakHP.value = (float)(maxHP - Shoulder.GetComponent<Weak_Attack_Count>().count) / (float)maxHP;
+            weakHP.value = (float)(maxHP - Shoulder.GetComponent<Weak_Attack_Count>().count) / maxHP;
         }
         else
         {
