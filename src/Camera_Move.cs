@@ -45,7 +45,7 @@ public class Camera_Move : MonoBehaviour
 
         // With the default offset (0, 2, -8) this is √68 ≈ 8.25. It is the orbit radius in the
         // Boss view.
-        CamDistance = (positionOffset - new Vector3(0, 0, 0)).magnitude;
+        CamDistance = positionOffset.magnitude;
 
 
     }

@@ -20,8 +20,8 @@ public class JoyConPointer : MonoBehaviour
 
     void Start()
     {
-        gyro = new Vector3(0, 0, 0);
-        accel = new Vector3(0, 0, 0);
+        gyro = Vector3.zero;
+        accel = Vector3.zero;
 
         // JoyconManager からリストを取得
         joycons = JoyconManager.Instance.j;

@@ -77,7 +77,7 @@ public class MiniMapScript : MonoBehaviour
         }
 
         //ボスの方向に画像を移動させる
-        BossIMG.transform.localPosition = new Vector3(Mathf.Sin((Mathf.PI / 180.0f) * angle) * 50, Mathf.Cos((Mathf.PI / 180.0f) * angle) * 50, 0);
+        BossIMG.transform.localPosition = new Vector3(Mathf.Sin(Mathf.Deg2Rad * angle) * 50, Mathf.Cos(Mathf.Deg2Rad * angle) * 50, 0);
     }
 
     //地図上のボスを移動させるメソッド

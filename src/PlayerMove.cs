@@ -25,8 +25,8 @@ public class PlayerMove : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gyro = new Vector3(0, 0, 0);
-        accel = new Vector3(0, 0, 0);
+        gyro = Vector3.zero;
+        accel = Vector3.zero;
 
         // JoyconManager からリストを取得
         joycons = JoyconManager.Instance.j;

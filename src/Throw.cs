@@ -53,8 +53,8 @@ public class Throw : MonoBehaviour
 
         // The angle is unsigned and measured from +X, so its sine is always non-negative and the Z
         // sign is set separately below.
-        Vz = FirstSpeed * Mathf.Sin((Mathf.PI / 180) * angle);
-        Vx = FirstSpeed * Mathf.Cos((Mathf.PI / 180) * angle);
+        Vz = FirstSpeed * Mathf.Sin(Mathf.Deg2Rad * angle);
+        Vx = FirstSpeed * Mathf.Cos(Mathf.Deg2Rad * angle);
 
         if(TargetPos.z - MyPos.z > 0)
         {
