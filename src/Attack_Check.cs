@@ -24,22 +24,22 @@ public class Attack_Check : MonoBehaviour
             anim.SetBool("is_Slam", true);
             // Invoke finds methods by name, so renaming Slam, Sweep, Punch or Throw stops the bool
             // from being cleared.
-            base.Invoke("Slam", 4.5f);
+            Invoke("Slam", 4.5f);
         }
         if (Input.GetKeyDown(KeyCode.G))
         {
             anim.SetBool("is_Sweep", true);
-            base.Invoke("Sweep", 3);
+            Invoke("Sweep", 3);
         }
         if (Input.GetKeyDown(KeyCode.H))
         {
             anim.SetBool("is_Punch", true);
-            base.Invoke("Punch", 3);
+            Invoke("Punch", 3);
         }
         if (Input.GetKeyDown(KeyCode.J))
         {
             anim.SetBool("is_Throw", true);
-            base.Invoke("Throw", 2.75f);
+            Invoke("Throw", 2.75f);
         }
     }
 

@@ -157,7 +157,7 @@ public class BarrelCounter : MonoBehaviour
 
             // Invoke runs on scaled time, and ResetList drops this weak point.
             HitWeak.Enqueue(other.gameObject);
-            base.Invoke("ResetList", 2f);
+            Invoke("ResetList", 2f);
         }
     }
 

@@ -125,8 +125,8 @@ public class Boss_Attack : MonoBehaviour
                 anim.SetBool("is_Slam", true);
                 // Delays are divided by coolTime to follow the AttackSpeed multiplier, for example
                 // 3/1.4 ≈ 2.14 s.
-                base.Invoke("Explosion", 3f / coolTime);
-                base.Invoke("Slam", 4.5f / coolTime);
+                Invoke("Explosion", 3f / coolTime);
+                Invoke("Slam", 4.5f / coolTime);
                 isAttack = false;
                 lapseTime = 0;
             }
@@ -145,7 +145,7 @@ public class Boss_Attack : MonoBehaviour
                 if (rnd == 1)
                 {
                     anim.SetBool("is_Punch", true);
-                    base.Invoke("Punch", 3f / coolTime);
+                    Invoke("Punch", 3f / coolTime);
                     isAttack = false;
                     lapseTime = 0;
                 }
@@ -153,7 +153,7 @@ public class Boss_Attack : MonoBehaviour
                 if (rnd == 2)
                 {
                     anim.SetBool("is_Sweep", true);
-                    base.Invoke("Sweep", 3.5f / coolTime);
+                    Invoke("Sweep", 3.5f / coolTime);
                     isAttack = false;
                     lapseTime = 0;
                 }
@@ -171,10 +171,10 @@ public class Boss_Attack : MonoBehaviour
                 if (rnd == 1)
                 {
                     anim.SetBool("is_Throw", true);
-                    base.Invoke("Throw", 9.5f / coolTime);
+                    Invoke("Throw", 9.5f / coolTime);
                     // The stone leaves at 3.5/coolTime, but isAttack returns only when Throw runs
                     // at 9.5/coolTime.
-                    base.Invoke("Stone_Throw", 3.5f / coolTime);
+                    Invoke("Stone_Throw", 3.5f / coolTime);
                     isAttack = false;
                     lapseTime = 0;
                 }
@@ -183,7 +183,7 @@ public class Boss_Attack : MonoBehaviour
                 {
                     anim.SetBool("is_Beam", true);
                     beam.SetActive(true);
-                    base.Invoke("Beam", 4.1f / coolTime);
+                    Invoke("Beam", 4.1f / coolTime);
                     isAttack = false;
                     lapseTime = 0;
                 }

@@ -64,7 +64,6 @@ public class Boss_Look : MonoBehaviour
         {
             currentPos = transform.forward;
             StartCoroutine(BossLook(currentPos));
-            look = true;
             look = false;
         }
 

@@ -34,7 +34,6 @@ public class CloudsGenerator : MonoBehaviour
                 // Points below the green threshold are skipped but still advance x.
                 if (HeightMap.GetPixel(px, py).g < 0.75f) continue;
 
-                float scale = HeightMap.GetPixel(px, py).g * 46.0f - 30.0f;
                 float scalef = HeightMap.GetPixel(px, py).b * 40.0f;
                 scalef *= 5.0f;
                 currPos.y = 150.0f;

@@ -246,7 +246,7 @@ public class Control_PlayerHit : MonoBehaviour
             other.GetComponent<Weak_Attack_Count>().count = 10;
             HitWeak.Enqueue(other.gameObject);
 
-            base.Invoke("ResetList", 2f);
+            Invoke("ResetList", 2f);
         }
     }
 

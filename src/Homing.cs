@@ -106,7 +106,7 @@ public class Homing : MonoBehaviour
             foreach (GameObject marker in makerobject)
             {
                 // オブジェクトを非アクティブ化
-                marker.gameObject.SetActive(false);
+                marker.SetActive(false);
             }
 
 
@@ -132,7 +132,7 @@ public class Homing : MonoBehaviour
             yield return intervalWait;
             // Each spawn waits interval seconds first, so 3 iterations at 0.1 s spread the burst
             // over 0.3 s.
-            var homingObject = Instantiate(Bullet, Shotpos.transform.position, Quaternion.identity).GetComponent<Homing>();
+            Instantiate(Bullet, Shotpos.transform.position, Quaternion.identity);
         }
     }
 }
