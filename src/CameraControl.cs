@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class CameraControl : MonoBehaviour {
 	//固定のz位置
-	float fizedz;
+	float fixedZ;
 
 	// Use this for initialization
 	void Start () {
 		//z座標を記憶
-		fizedz = transform.position.z;
+		fixedZ = transform.position.z;
 	}
 	
 	// Update is called once per frame
@@ -18,7 +18,7 @@ public class CameraControl : MonoBehaviour {
 	// Local z = start z − parent z matches world z only while the parent has no rotation or scale.
 	Vector3 temp = transform.localPosition;
 		//カメラの座標は変わらないように
-	temp.z = fizedz - transform.parent.position.z;
+	temp.z = fixedZ - transform.parent.position.z;
 	transform.localPosition = temp;
 	}
 }

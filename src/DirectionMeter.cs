@@ -35,7 +35,7 @@ public class DirectionMeter : MonoBehaviour
     private Vector3 playerAngle;
     //基準としているオブジェクトのY軸角度のプレイヤーの基準オブジェクトから見たプレイヤーの角度の算出し取得する変数
     private float angle;         //プレイヤーのZ軸回転角度
-    private float witchangle;    //基準としているオブジェクトのY軸角度のプレイヤーの基準オブジェクトから見たプレイヤーへの角度
+    private float signedAngle;    //基準としているオブジェクトのY軸角度のプレイヤーの基準オブジェクトから見たプレイヤーへの角度
     private float preangle;      //その一フレーム前の角度
     private float mutation;
     //左回転しているか、右回転をしているか、あるいは動いていないかを判断するための変数
@@ -87,7 +87,7 @@ public class DirectionMeter : MonoBehaviour
 
         //フラグ管理する変数には初期値を格納
         angle = 0.0f;
-        witchangle = 0.0f;
+        signedAngle = 0.0f;
         left = false;
         right = false;
         front = false;
@@ -99,7 +99,7 @@ public class DirectionMeter : MonoBehaviour
         //プレイヤーの角度を取得するメソッドを呼び出し
         GetAngle();
         //プレイヤーの角度と基準との速度で画像の移動と塗りつぶしを変更するメソッド呼び出し
-        NMove(NImage, angle, witchangle, left, right, front);
+        NMove(NImage, angle, signedAngle, left, right, front);
     }
 
     //プレイヤーの角度を取得するメソッド
@@ -113,16 +113,16 @@ public class DirectionMeter : MonoBehaviour
         angle = Vector3.Angle(origin - new Vector3(playerPos.x, 0, playerPos.z), Player.transform.forward);
         if (0 <= playerAngle.y && playerAngle.y <= 180)
         {
-            witchangle = angle;
+            signedAngle = angle;
         }
         else if (180 < playerAngle.y && playerAngle.y < 360)
         {
-            witchangle = -angle;
+            signedAngle = -angle;
         }
-        // Signed change since last frame; for example, witchangle 30 after 25 gives +5, so the
+        // Signed change since last frame; for example, signedAngle 30 after 25 gives +5, so the
         // turn counts as right.
-        mutation = witchangle - preangle;   //前のangleとの比較
-        preangle = witchangle;
+        mutation = signedAngle - preangle;   //前のangleとの比較
+        preangle = signedAngle;
         // Exactly one of left, right and front is set each frame, depending on the sign of the
         // change.
         if (mutation < 0)
@@ -146,7 +146,7 @@ public class DirectionMeter : MonoBehaviour
     }
 
     //回転するスプライトを移動させるメソッド
-    private void NMove(Image img, float angle, float witchangle, bool left, bool right, bool front)
+    private void NMove(Image img, float angle, float signedAngle, bool left, bool right, bool front)
     {
         // Distance from the back heading; facing the origin direction gives angle 0, so
         // mutationAngle is 180 and the sprite sits at x = 180 * 5.778 ≈ 1040.

@@ -67,7 +67,7 @@ public class GameManager_sound : MonoBehaviour
 
         else
         {
-            TrueScripys();
+            TrueScripts();
         }
 
         // Checked after the start branch, so clearing or dying overrides the controls that were
@@ -100,7 +100,7 @@ public class GameManager_sound : MonoBehaviour
         Camera.main.GetComponent<FollowCamera>().enabled = false;
     }
 
-    void TrueScripys()
+    void TrueScripts()
     { 
         player.GetComponent<JoyconFlight>().enabled = true; 
         Camera.main.GetComponent<FollowCamera>().enabled = true;

@@ -101,9 +101,9 @@ public class Homing : MonoBehaviour
                 
             }
 
-            GameObject[] makerobject = GameObject.FindGameObjectsWithTag("mark");
+            GameObject[] markerObjects = GameObject.FindGameObjectsWithTag("mark");
 
-            foreach (GameObject marker in makerobject)
+            foreach (GameObject marker in markerObjects)
             {
                 // オブジェクトを非アクティブ化
                 marker.SetActive(false);

@@ -30,7 +30,7 @@ public class PlayerHeight : MonoBehaviour
     //音
     [Header("危険高度時のアラーム音")]
     public AudioClip cation;
-    AudioSource audioSorce;     //プレイヤーのオーディオソース
+    AudioSource audioSource;     //プレイヤーのオーディオソース
     //CharaHeightの方の表示変更用
     float DangerColor;
     //フェードする速さを調整
@@ -54,8 +54,8 @@ public class PlayerHeight : MonoBehaviour
         DangerPos.value = (float)DangerHeight / MaxHeight;
 
         //音
-        audioSorce = Player.GetComponent<AudioSource>();
-        audioSorce.clip = cation;
+        audioSource = Player.GetComponent<AudioSource>();
+        audioSource.clip = cation;
     }
 
     // Update is called once per frame
@@ -71,16 +71,16 @@ public class PlayerHeight : MonoBehaviour
             // restarting every frame.
             if(!sound)
             {
-                audioSorce.time = 2f;
-                audioSorce.Play();
+                audioSource.time = 2f;
+                audioSource.Play();
                 sound = true;
             }
             // Loops the clip section from 2 s to 4.3 s by seeking back.
-            if(audioSorce.time >= 4.3f)
+            if(audioSource.time >= 4.3f)
             {
-                audioSorce.time = 2;
+                audioSource.time = 2;
             }
-            Debug.Log(audioSorce.timeSamples);
+            Debug.Log(audioSource.timeSamples);
 
             DangerColor += Time.deltaTime * 3.0f;
             // Cos swings green and blue between -1 and 1, so the handle pulses between white and
@@ -93,7 +93,7 @@ public class PlayerHeight : MonoBehaviour
         {
             //もとに戻す
             //スリープ状態に切り替えることで、また カウントを0はじめ再生を切り替える
-            audioSorce.Stop();
+            audioSource.Stop();
             sound = false;
             DangerColor = 0;
             Image.GetComponent<Image>().color = Color.white;

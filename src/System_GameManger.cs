@@ -85,7 +85,7 @@ public class System_GameManger : MonoBehaviour
         //必要なスクリプトの開始関数を呼ぶ
         if (isStart == false)
             FalseScripts();
-        else TrueScripys();
+        else TrueScripts();
         // These checks run after the enable switch above, so in the same frame they disable the
         // player scripts again.
         if (bosshp.isClear == true)
@@ -120,7 +120,7 @@ public class System_GameManger : MonoBehaviour
     /// <summary>
     /// 使用したゲームオブジェクトにあるスクリプトを起動する
     /// </summary>
-    void TrueScripys()
+    void TrueScripts()
     {
         player.GetComponent<Control_PlayerMove>().enabled = true;
         player.GetComponent<Control_PlayerShot>().enabled = true;

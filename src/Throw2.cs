@@ -24,7 +24,7 @@ public class Throw2 : MonoBehaviour
     float targetZ;
 
     float angle_horizon;
-    float angel_vertical;
+    float angle_vertical;
 
     GameObject Bill;
     Transform billTransform;
@@ -97,10 +97,10 @@ public class Throw2 : MonoBehaviour
     {
         Vector3 targetHorizon = new Vector3(targetPos.x, myPos.y, targetPos.z);//プレイヤーの高さを自身と合わせたベクトルを生成
 
-        Vector3 targetPos2 = targetPos - myPos;//自身の座標からプレイヤーの座標を引くことでベクトルを生成（ｙ方向の考慮あり）
+        Vector3 targetDirection = targetPos - myPos;//自身の座標からプレイヤーの座標を引くことでベクトルを生成（ｙ方向の考慮あり）
         Vector3 horizon = targetHorizon - myPos;//自身から垂直方向に向いているベクトルを生成
 
-        angel_vertical = Vector3.Angle(targetPos2, horizon);//二つのベクトルの角度を求める
+        angle_vertical = Vector3.Angle(targetDirection, horizon);//二つのベクトルの角度を求める
     }
 
     /// <summary>
