@@ -87,11 +87,11 @@ public class Boss_Attack : MonoBehaviour
         Vector3 playerPos = PlayerTransform.position;//プレイヤーの座標を取得
         // Leg distance is measured to the point at y = 0 below the chest, so the player's height
         // counts toward it.
-        Vector3 ChestPos = new Vector3(ChestTransform.position.x,0, ChestTransform.position.z);//Chestのx,z座標を取得
-        Vector3 ChestPos2 = ChestTransform.position; //Chestの座標を取得
+        Vector3 Leg_pos = new Vector3(ChestTransform.position.x,0, ChestTransform.position.z);//Chestのx,z座標を取得
+        Vector3 Body_pos = ChestTransform.position; //Chestの座標を取得
 
-        Leg_Distance = (playerPos - ChestPos).sqrMagnitude;//プレイヤーとボスの距離のルートなし
-        Body_Distance = (playerPos - ChestPos2).sqrMagnitude;//プレイヤーとボスの距離のルートなし
+        Leg_Distance = (playerPos - Leg_pos).sqrMagnitude;//プレイヤーとボスの距離のルートなし
+        Body_Distance = (playerPos - Body_pos).sqrMagnitude;//プレイヤーとボスの距離のルートなし
 
         // S1 and S2 make each phase apply once. Phase 1 gives 5/1.2 = 4.16, floored to 4.1.
         if (S1 && Boss.GetComponent<Weak>().step1 )

@@ -190,9 +190,9 @@ public class Boss_Attack_sound : MonoBehaviour
         Stone.gameObject.SetActive(false);
         // Clones the inactive held stone, so the copy must be activated and given its Throw2
         // behaviour explicitly.
-        GameObject bullet = Instantiate(Stone, Stone.transform.position, Quaternion.identity);
-        bullet.SetActive(true);
-        bullet.GetComponent<Throw2>().enabled = true;
-        Destroy(bullet, 10.0F);
+        GameObject stone_obj = Instantiate(Stone, Stone.transform.position, Quaternion.identity);
+        stone_obj.SetActive(true);
+        stone_obj.GetComponent<Throw2>().enabled = true;
+        Destroy(stone_obj, 10.0F);
     }
 }

@@ -45,11 +45,11 @@ public class Boss_Look : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 may = BossTransform.position;
+        Vector3 bossPos = BossTransform.position;
         targetPos = new Vector3(TargetTransform.position.x, BossTransform.position.y, TargetTransform.position.z);
 
         // Both take the boss's height, so the player's height never changes the distance or the boss's pitch.
-        SLDistance = (may - targetPos).magnitude;
+        SLDistance = (bossPos - targetPos).magnitude;
 
         // The Boss_Beam component is looked up on every frame, so the beam object must always have
         // one.

@@ -30,7 +30,7 @@ public class Camera_Move : MonoBehaviour
 
     float CamDistance;
 
-    int i;
+    int switchCount;
 
     private Camera cam;
     private float shakeTime;
@@ -54,14 +54,14 @@ public class Camera_Move : MonoBehaviour
     {
         if (target == null) return;
 
-        // Each press raises i. Even i gives the chase view behind the target, odd i the view along
+        // Each press raises switchCount. Even gives the chase view behind the target, odd the view along
         // the Boss-to-target line.
         if (Input.GetKeyDown(KeyCode.C) || Input.GetKeyDown(KeyCode.JoystickButton6))
         {
-            i++;
+            switchCount++;
         }
 
-        if (i % 2 == 0)
+        if (switchCount % 2 == 0)
         {
              Vector3 targetPos = target.TransformPoint(positionOffset);
             // A smooth time of 1/positionSmoothness is 0.25 s with the default 4.

@@ -43,9 +43,9 @@ public class CloudsGenerator : MonoBehaviour
 
 
                 i++;
-                GameObject prefab = Instantiate(Prefabs[prefabsIndex], currPos, Quaternion.identity);
-                prefab.transform.localScale = new Vector3(scalef, 10.0f, scalef);
-                prefab.transform.parent = transform;
+                GameObject cloud = Instantiate(Prefabs[prefabsIndex], currPos, Quaternion.identity);
+                cloud.transform.localScale = new Vector3(scalef, 10.0f, scalef);
+                cloud.transform.parent = transform;
             }
         }
         Debug.Log(i);

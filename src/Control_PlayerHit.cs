@@ -257,23 +257,23 @@ public class Control_PlayerHit : MonoBehaviour
     }
     private IEnumerator ColliderStop()
     {
-        foreach (BoxCollider int_Box in Box)
+        foreach (BoxCollider box in Box)
         {
-            int_Box.enabled = false;
+            box.enabled = false;
         }
-        foreach (CapsuleCollider int_Capsule in Capsule)
+        foreach (CapsuleCollider capsule in Capsule)
         {
-            int_Capsule.enabled = false;
+            capsule.enabled = false;
         }
         yield return new WaitForSeconds(0.5f);
 
-        foreach (BoxCollider int_Box in Box)
+        foreach (BoxCollider box in Box)
         {
-            int_Box.enabled = true;
+            box.enabled = true;
         }
-        foreach (CapsuleCollider int_Capsule in Capsule)
+        foreach (CapsuleCollider capsule in Capsule)
         {
-            int_Capsule.enabled = true;
+            capsule.enabled = true;
         }
     }
 

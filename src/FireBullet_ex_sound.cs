@@ -54,9 +54,9 @@ public class FireBullet_ex_sound : MonoBehaviour
                 var position = firingPoint.transform.position;
                 var newBullet = Instantiate(bullet, position, gameObject.transform.rotation);
                 // Normal shots travel along the bullet's up axis, while charge shots use forward.
-                var forwardDirection = newBullet.transform.up;
+                var shotDirection = newBullet.transform.up;
 
-                newBullet.GetComponent<Rigidbody>().AddForce(forwardDirection * speed, ForceMode.Impulse);
+                newBullet.GetComponent<Rigidbody>().AddForce(shotDirection * speed, ForceMode.Impulse);
                 newBullet.name = bullet.name;
                 Destroy(newBullet, 2.0f);
                 lastFireTime = Time.time;

@@ -26,10 +26,10 @@ public class FollowTarget : MonoBehaviour
         gameObject.transform.position = target.transform.position + offset;
         // The camera's yaw follows the negative of the target's Z angle, so rolling the target
         // swings the view left or right.
-        Quaternion target1 = Quaternion.Euler(0, -target.transform.eulerAngles.z, 0);
+        Quaternion targetRotation = Quaternion.Euler(0, -target.transform.eulerAngles.z, 0);
         // A factor of deltaTime closes only a small part of the gap each frame, about 1.7% at 60
         // fps.
-        transform.rotation = Quaternion.Slerp(transform.rotation, target1, Time.deltaTime * 1f);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 1f);
 
     }
 }

@@ -28,9 +28,9 @@ public class Homing_Enemy : MonoBehaviour
     void Update()
     {
         Vector3 origin = AimPoint.transform.position;
-        Vector3 firepos = AimPoint.transform.forward;
+        Vector3 direction = AimPoint.transform.forward;
 
-        Ray ray = new Ray(origin, firepos);
+        Ray ray = new Ray(origin, direction);
 
         if (Input.GetKeyDown(KeyCode.H))//当たり判定出し
         {
@@ -52,9 +52,9 @@ public class Homing_Enemy : MonoBehaviour
         {
             // The loop resets the array once per unlocked object; the result is the same as
             // resetting it once.
-            foreach (var Locking in GameObject.FindGameObjectsWithTag("Lock"))
+            foreach (var lockObject in GameObject.FindGameObjectsWithTag("Lock"))
             {
-                Locking.tag = "Enemy";//ロックタグから敵タグに
+                lockObject.tag = "Enemy";//ロックタグから敵タグに
                 System.Array.Clear(Enemy, 0, Enemy_Count + 1);
 
                 Enemy_Count = 0;

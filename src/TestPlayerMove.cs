@@ -7,14 +7,14 @@ using UnityEngine;
 public class TestPlayerMove : MonoBehaviour
 {
     Transform myTransform;
-    Vector3 myPos;
+    Vector3 myAngles;
 
     Rigidbody rb;
     // Start is called before the first frame update
     void Start()
     {
         myTransform = this.transform;
-        myPos = new Vector3(0, 180, 0);
+        myAngles = new Vector3(0, 180, 0);
         rb = this.GetComponent<Rigidbody>();
     }
 
@@ -22,14 +22,14 @@ public class TestPlayerMove : MonoBehaviour
     void Update()
     {
         //ì]âÒ
-        if (Input.GetKey(KeyCode.LeftArrow)) { myPos.y -= 2; }
-        if (Input.GetKey(KeyCode.RightArrow)) { myPos.y += 2; }
+        if (Input.GetKey(KeyCode.LeftArrow)) { myAngles.y -= 2; }
+        if (Input.GetKey(KeyCode.RightArrow)) { myAngles.y += 2; }
         
 
         // Past plus or minus 180 degrees the yaw wraps by 360; 182 becomes -178, the same heading.
-        if(myPos.y < -180 || myPos.y > 180) { myPos.y -= myPos.y > 0 ? 360 : -360; }
+        if(myAngles.y < -180 || myAngles.y > 180) { myAngles.y -= myAngles.y > 0 ? 360 : -360; }
         
-        this.transform.rotation = Quaternion.Euler(myPos);
+        this.transform.rotation = Quaternion.Euler(myAngles);
 
         //ÉvÉåÉCÉÑÅ[à⁄ìÆ
         if (Input.GetKey(KeyCode.W)) { myTransform.position += this.transform.forward * 2; }

@@ -37,7 +37,7 @@ public class UIApear : MonoBehaviour
     Vector3 playerAngle;
     Vector3 playerPos;
     [Header("")]
-    Color Color;
+    Color panelColor;
     [Header("方位磁針の半径")]
     public float radius = default;
     [Header("方位磁針の半径")]
@@ -133,13 +133,13 @@ public class UIApear : MonoBehaviour
             testimg[i].transform.rotation = Quaternion.Euler(0, 0, -(angle * i));
         }
         //初期値を０（透明）にしておく
-        Color = AlartPanel.GetComponent<Image>().color;
-        Color.a = 0;
+        panelColor = AlartPanel.GetComponent<Image>().color;
+        panelColor.a = 0;
     }
 
     private void OnEnable()
     {
-        Color.a = 0;
+        panelColor.a = 0;
         AlartPanel.enabled = true;
     }
 
@@ -175,8 +175,8 @@ public class UIApear : MonoBehaviour
             // The phase advances π rad per second; alpha = 0.8·cos(π − alart) starts at -0.8,
             // reaches 0.8 after 1 s, and negative values act as transparent.
             alart += Time.deltaTime * Mathf.PI;
-            Color.a = Mathf.Cos(Mathf.PI - alart) * 0.8f;
-            AlartPanel.GetComponent<Image>().color = Color;
+            panelColor.a = Mathf.Cos(Mathf.PI - alart) * 0.8f;
+            AlartPanel.GetComponent<Image>().color = panelColor;
         }
         else
         {

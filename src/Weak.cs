@@ -113,9 +113,9 @@ public class Weak : MonoBehaviour
 
         // A phase change happens only while the Idle state is playing, so a broken pair waits
         // until the boss returns to Idle.
-        AnimatorStateInfo IsIdle = anim.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 
-        if (IsIdle.IsName("Boss_Idle") && elbow_left == true && elbow_right == true)//両方撃破だったら
+        if (stateInfo.IsName("Boss_Idle") && elbow_left == true && elbow_right == true)//両方撃破だったら
         {
             // Flags are cleared right away, so this block runs once per pair and the Invoke calls
             // are not queued again on later frames.
@@ -135,9 +135,9 @@ public class Weak : MonoBehaviour
             Invoke("ApearStep1", 14.0f);//スタン解除とずらす
         }
 
-        IsIdle = anim.GetCurrentAnimatorStateInfo(0);
+        stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 
-        if (IsIdle.IsName("Boss_Idle") && knee_left == true && knee_right == true)//両方撃破だったら
+        if (stateInfo.IsName("Boss_Idle") && knee_left == true && knee_right == true)//両方撃破だったら
         {
             step2 = true;
             
@@ -153,11 +153,11 @@ public class Weak : MonoBehaviour
             Invoke("ApearStep2", 14.0f);//スタン解除時にずらす
         }
 
-        IsIdle = anim.GetCurrentAnimatorStateInfo(0);
+        stateInfo = anim.GetCurrentAnimatorStateInfo(0);
 
         // The last pair only starts a stun; nothing here ever calls Stop_Stun for it, so that stun
         // stays on.
-        if (IsIdle.IsName("Boss_Idle") && 
+        if (stateInfo.IsName("Boss_Idle") && 
             (shoulder_left == true && shoulder_right == true))
         {
             Stop_Attack();
